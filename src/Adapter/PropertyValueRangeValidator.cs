@@ -1,0 +1,54 @@
+using System;
+using VisualHint.SmartPropertyGrid;
+
+namespace torneTec.Common.PropertyConfiguration.Adapter
+{
+    internal class PropertyValueRangeValidator : PropertyValidatorBase
+    {
+        private IPropertyValueRange range;
+
+        public PropertyValueRangeValidator(PropertyEnumerator propEnum, IPropertyValueRange range)
+        {
+            this.range = range;
+        }
+
+        #region Overrides of PropertyValidatorBase
+
+        /// <summary>
+        /// Out-of-range values are reported as invalid. When modify is set, the value itself is
+        /// written back unchanged, not clamped.
+        /// </summary>
+        public override bool Check(PropertyEnumerator propEnum, object value, bool modify)
+        {
+            bool valid = true;
+            int res = range.Check(value);
+            if (res == -1)
+            {
+                if (modify)
+                {
+                    propEnum.Property.Value.SetValue(value);
+                }
+                valid = false;
+            }
+            else if (res == 1)
+            {
+                if (modify)
+                {
+                    propEnum.Property.Value.SetValue(value);
+                }
+                valid = false;
+            }
+            return valid;
+        }
+
+        #endregion
+
+        public IPropertyValueRange Range
+        {
+            get
+            {
+                return range;
+            }
+        }
+    }
+}

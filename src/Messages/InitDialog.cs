@@ -1,0 +1,25 @@
+using torneTec.Common.MessageHandler;
+using torneTec.Common.MessageHandler.MessageWrapper;
+
+namespace torneTec.Common.PropertyConfiguration.Messages
+{
+    /// <summary>
+    /// Message Class for MessageCode 5
+    /// </summary>
+    public class InitDialog : BaseMessage
+    {
+        /// <summary>
+        /// Constructor to construct a <see cref="BaseMessage"/>.
+        /// </summary>
+        public InitDialog()
+            : base(Severity.Information)
+        {
+            // Code 5, Information severity, no parameters.
+            this.ModuleName = "Property Configuration";
+            this.MainModuleNumber = 201;
+            this.SubModuleNumber = 11;
+            this.MessageCode = 5;
+            this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using torneTec.Common.MessageHandler;
+using torneTec.Common.MessageHandler.MessageWrapper;
+
+namespace torneTec.Common.PropertyConfiguration.Messages
+{
+    /// <summary>
+    /// Message Class for MessageCode 6
+    /// </summary>
+    public class LookUpAdapterPlugins : BaseMessage
+    {
+        /// <summary>
+        /// Constructor to construct a <see cref="BaseMessage"/>.
+        /// </summary>
+        public LookUpAdapterPlugins(object pluginFolder)
+            : base(Severity.Information)
+        {
+            // Code 6; the searched plugin folder is the single parameter.
+            this.ModuleName = "Property Configuration";
+            this.MainModuleNumber = 201;
+            this.SubModuleNumber = 11;
+            this.MessageCode = 6;
+            this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
+            this.AddParameter(pluginFolder);
+        }
+    }
+}

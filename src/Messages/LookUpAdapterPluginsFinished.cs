@@ -1,0 +1,25 @@
+using torneTec.Common.MessageHandler;
+using torneTec.Common.MessageHandler.MessageWrapper;
+
+namespace torneTec.Common.PropertyConfiguration.Messages
+{
+    /// <summary>
+    /// Message Class for MessageCode 14
+    /// </summary>
+    public class LookUpAdapterPluginsFinished : BaseMessage
+    {
+        /// <summary>
+        /// Constructor to construct a <see cref="BaseMessage"/>.
+        /// </summary>
+        public LookUpAdapterPluginsFinished()
+            : base(Severity.Information)
+        {
+            // Code 14, Information severity; takes no parameters.
+            this.ModuleName = "Property Configuration";
+            this.MainModuleNumber = 201;
+            this.SubModuleNumber = 11;
+            this.MessageCode = 14;
+            this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using torneTec.Common.MessageHandler;
+using torneTec.Common.MessageHandler.MessageWrapper;
+
+namespace torneTec.Common.PropertyConfiguration.Messages
+{
+    /// <summary>
+    /// Message Class for MessageCode 10
+    /// </summary>
+    public class PluginFound : BaseMessage
+    {
+        /// <summary>
+        /// Constructor to construct a <see cref="BaseMessage"/>.
+        /// </summary>
+        public PluginFound(object fileName)
+            : base(Severity.Information)
+        {
+            // Code 10; the found file name is the single parameter.
+            this.ModuleName = "Property Configuration";
+            this.MainModuleNumber = 201;
+            this.SubModuleNumber = 11;
+            this.MessageCode = 10;
+            this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
+            this.AddParameter(fileName);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Windows.Forms;
+
+namespace torneTec.Common.PropertyConfiguration
+{
+    /// <summary>
+    /// Evolved Button for dsPropertyConfigurator for dialog-results
+    /// </summary>
+    internal class PropertyConfiguratorDialogButton : Button
+    {
+        #region constructor
+        /// <summary>
+        /// The constructor of the PropertyConfiguratorDialoButton
+        /// </summary>
+        public PropertyConfiguratorDialogButton()
+        {
+            DoubleBuffered = true;
+            //padding movement
+            Padding p = this.Padding;
+            p.Left += 5;
+            p.Right += 5;
+            this.Margin = p;
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+            UpdateStyles();
+        }
+        #endregion constructor
+
+        #region overrides
+        /// <summary>
+        /// Standard method overwritten.
+        /// </summary>
+        /// <param name="e">Event data </param>
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+        }
+
+        /// <summary>
+        /// Standard method overwritten.
+        /// </summary>
+        /// <param name="disposing"></param>
+        protected override void Dispose(bool disposing)
+        {
+            if (!IsDisposed)
+            {
+                base.Dispose(disposing);
+            }
+        }
+        #endregion overrides
+    }
+}
