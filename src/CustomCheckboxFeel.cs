@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using VisualHint.SmartPropertyGrid;
+using PropertyGrid = VisualHint.SmartPropertyGrid.PropertyGrid;
 
 namespace torneTec.Common.PropertyConfiguration
 {

@@ -19,7 +19,7 @@ namespace torneTec.Common.PropertyConfiguration
         /// FormatProvider, then the format string, then plain "{0}". With no formatter, the type
         /// converter is used when one is given. A converter that returns a non-string gives null.
         /// </summary>
-        public static string FormatValueToString(Object value, CultureInfo culture, DisplayValueFormatter formatter, TypeConverter converter)
+        public static string FormatValueToString(Object value, CultureInfo culture, DisplayValueFormatter formatter, TypeConverter converter = null)
         {
             string formattedVal = string.Empty;
             if (formatter == null)

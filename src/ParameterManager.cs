@@ -9,6 +9,7 @@ namespace torneTec.Common.PropertyConfiguration
   using System.ComponentModel;
 
   using VisualHint.SmartPropertyGrid;
+  using PropertyGrid = VisualHint.SmartPropertyGrid.PropertyGrid;
 
   using torneTec.Common.MessageHandler;
   using torneTec.Common.PropertyConfiguration.Messages;
@@ -925,7 +926,7 @@ namespace torneTec.Common.PropertyConfiguration
 
       PropertyValueTextRangeValidator rangeValidator = validator as PropertyValueTextRangeValidator;
 
-      if (range.Boundary == RangeBoundaries.BothClosed)
+      if (range.Boundary == RangeBoundaries.Default)
       {
         if (rangeValidator != null)
         {
@@ -961,11 +962,11 @@ namespace torneTec.Common.PropertyConfiguration
         }
         else if (leftOpen)
         {
-          validationMsg = new ValidationErrorMinMaxLeftOpen(value, propertyValue.DisplayName, propertyValue.Range.Min, propertyValue.Range.Max);
+          validationMsg = new ValidationErrorMinMaxLeftOpen(propertyValue.DisplayName, propertyValue.Range.Min, propertyValue.Range.Max, value);
         }
         else
         {
-          validationMsg = new ValidationErrorMinMaxRightOpen(value, propertyValue.DisplayName, propertyValue.Range.Min, propertyValue.Range.Max);
+          validationMsg = new ValidationErrorMinMaxRightOpen(propertyValue.DisplayName, propertyValue.Range.Min, propertyValue.Range.Max, value);
         }
       }
 

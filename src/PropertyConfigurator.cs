@@ -779,7 +779,7 @@ namespace torneTec.Common.PropertyConfiguration
                 {
                     hwnd = ConfiguratorUserControl.Parent.Handle;
                 }
-                helpProvider.DisplayHelp(helpContextId, configuratorCallback.HelpFile, hwnd);
+                helpProvider.DisplayHelp(helpContextId, CombineHelpfilePath(configuratorCallback.HelpFile), hwnd);
             }
         }
 
@@ -1293,23 +1293,24 @@ namespace torneTec.Common.PropertyConfiguration
             }
 			SetConfigurationDirty( true );
 
-            bool refreshConfigurator = false;
+            // No items means every node is refreshed: the tree is rebuilt.
+            bool refreshConfigurator = (treeItems == null);
             TreeViewDrawMode treeViewDrawMode = navigator.DrawMode;
             navigator.DrawMode = TreeViewDrawMode.Normal;
 
 			try
 			{
-                foreach (TreeNodeItemChangedEventArgs tnea in treeItems)
+                foreach (TreeNodeItemChangedEventArgs tnea in treeItems ?? new TreeNodeItemChangedEventArgs[0])
                 {
                     TreeNodeItemChangeState tnStates = tnea.ChangeState;
                     switch(tnStates)
                     {
-                        case TreeNodeItemChangeState.Format:
-                        case TreeNodeItemChangeState.Hint:
-                        // A change to format, hint or image needs a full rebuild, so the rebuild
+                        case TreeNodeItemChangeState.Deleted:
+                        case TreeNodeItemChangeState.ChildAdded:
+                        // A structural change needs a full rebuild, so the rebuild
                         // runs only once after the whole batch is processed.
-                        case TreeNodeItemChangeState.Format | TreeNodeItemChangeState.Hint:
-                        case TreeNodeItemChangeState.Image:
+                        case TreeNodeItemChangeState.ChildDeleted:
+                        case TreeNodeItemChangeState.Visible:
                             refreshConfigurator = true;
                             break;
                         case TreeNodeItemChangeState.DisplayName:
@@ -1476,7 +1477,7 @@ namespace torneTec.Common.PropertyConfiguration
                     IDataSourceAdapter dataSourceAdapter = null;
                     if (TryGetAdapterFromParent(ref currentDataSource, out dataSourceAdapter, pluginManager.TryGetAdapter))
                     {
-                        configureState = dataSourceAdapter.CanConfigure(currentDataSource, originalDataSource) ? ConfigureState.Supported : ConfigureState.NotApplicable;
+                        configureState = dataSourceAdapter.CanConfigure(currentDataSource, originalDataSource) ? ConfigureState.Configurable : ConfigureState.NotConfigurable;
                     }
                 }
                 catch (Exception)

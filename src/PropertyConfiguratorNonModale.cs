@@ -63,12 +63,17 @@ namespace torneTec.Common.PropertyConfiguration
         }
 
         /// <summary>
-        /// The embedded variant never shows dialog buttons; the host UI owns commit and close.
+        /// The embedded variant takes its starting layout from the settings file; by default it shows
+        /// no dialog buttons, the host UI owns commit and close.
         /// </summary>
         private void InitializePropertyConfiguratorNonModal()
         {
             InitializeControls();
-            this.ConfiguratorUserControl.DialogButtonsMode = PropertyConfiguratorDialogButtons.HideAllButtons;
+            this.ShowTree = PropertyConfiguratorSettings.displayNavigatorNonModal;
+            this.ShowToolbar = PropertyConfiguratorSettings.displayPPGToolbarNonModal;
+            this.ShowDescription = PropertyConfiguratorSettings.displayPPGDescriptionNonModal;
+            this.SplitterOrientation = PropertyConfiguratorSettings.splitterVerticalNonModal ? PropertyConfiguratorSplitterOrientation.Vertical : PropertyConfiguratorSplitterOrientation.Horizontal;
+            this.ConfiguratorUserControl.DialogButtonsMode = PropertyConfiguratorSettings.displayButtonsNonModal ? PropertyConfiguratorDialogButtons.ShowAllButtons : PropertyConfiguratorDialogButtons.HideAllButtons;
         }
 
         #region User Control Handling

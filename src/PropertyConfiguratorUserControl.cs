@@ -8,6 +8,7 @@ using Microsoft.Win32;
 using torneTec.Common.PropertyConfiguration.Adapter;
 
 using VisualHint.SmartPropertyGrid;
+using PropertyGrid = VisualHint.SmartPropertyGrid.PropertyGrid;
 using torneTec.Common.PropertyConfiguration.Properties;
 
 namespace torneTec.Common.PropertyConfiguration

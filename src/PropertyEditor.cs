@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using VisualHint.SmartPropertyGrid;
+using PropertyGrid = VisualHint.SmartPropertyGrid.PropertyGrid;
+using PropertyValue = VisualHint.SmartPropertyGrid.PropertyValue;
 
 using torneTec.Common.MessageHandler;
 using torneTec.Common.PropertyConfiguration.Adapter;
