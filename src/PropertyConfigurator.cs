@@ -113,11 +113,7 @@ namespace torneTec.Common.PropertyConfiguration
                 {
                     bool addedOp = true;
 
-                    if (operations.Count == 0)
-                    {
-                        operations.AddFirst(op);
-                    }
-                    else if (op.t == OperationTypes.LockedRefresh)
+                    if (op.t == OperationTypes.LockedRefresh)
                     {
                         hasLockedRefresh = true;
 
@@ -140,7 +136,7 @@ namespace torneTec.Common.PropertyConfiguration
                         // EnsureVisible operations that were kept run against it.
                         operations.AddFirst(op);
                     }
-                    else if (CanAddOperation(op))
+                    else if (operations.Count == 0 || CanAddOperation(op))
                     {
                         operations.AddLast(op);
                     }

@@ -63,8 +63,7 @@ namespace torneTec.Common.PropertyConfiguration
                         editorTabbedBrowsing = bool.Parse(appSettings.Settings["EditorTabbedBrowsing"].Value);
 
                         infoBarOverflow = bool.Parse(appSettings.Settings["InfoBarOverflow"].Value);
-                        // An invalid name throws ArgumentException, which neither catch handles,
-                        // so it escapes the static constructor as a TypeInitializationException.
+                        // An invalid name throws ArgumentException, which stops the reading too.
                         infoBarVisibleMode = (InfoBarVisibleMode)Enum.Parse(
                             typeof(InfoBarVisibleMode), appSettings.Settings["InfoBarVisibleMode"].Value);
 
@@ -80,6 +79,9 @@ namespace torneTec.Common.PropertyConfiguration
                     {  // ignore and go on     
                     }
                     catch (NullReferenceException)
+                    { // ignore and go on     
+                    }
+                    catch (ArgumentException)
                     { // ignore and go on     
                     }
                 }

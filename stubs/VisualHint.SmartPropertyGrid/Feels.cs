@@ -18,67 +18,85 @@ namespace VisualHint.SmartPropertyGrid
         /// <summary>The parent of the in-place control: the grid's InternalGrid.</summary>
         protected Control mParentWnd;
 
-        internal readonly PropertyGrid Grid;
+        private readonly PropertyGrid grid;
 
         public PropertyFeel(PropertyGrid grid)
         {
-            Grid = grid;
+            this.grid = grid;
             mParentWnd = grid.InternalGrid;
         }
 
-        /// <summary>Shows the in-place control over the value cell and returns it.</summary>
+        /// <summary>Shows the in-place control over the value cell, loaded with the row's value, and returns it.</summary>
         public virtual Control ShowControl(Rectangle valueRect, PropertyEnumerator propEnum)
         {
             if (mInPlaceCtrl == null)
                 return null;
             MoveControl(valueRect, propEnum);
+            IValueEditor editor = mInPlaceCtrl as IValueEditor;
+            if (editor != null)
+                editor.LoadValue();
             mInPlaceCtrl.Visible = true;
-            Grid.InPlaceControlShown(mInPlaceCtrl, propEnum);
+            mInPlaceCtrl.BringToFront();
+            grid.InPlaceControlShown(mInPlaceCtrl, propEnum);
             return mInPlaceCtrl;
         }
 
         /// <summary>True when the row shows no in-place control.</summary>
-        public virtual bool DontShowInPlaceCtrl(PropertyEnumerator propEnum)
-        {
-            return false;
-        }
+        public virtual bool DontShowInPlaceCtrl(PropertyEnumerator propEnum) => false;
 
         /// <summary>Raises the grid's OnInPlaceCtrlCreated for the cached control.</summary>
-        protected void NotifyInPlaceControlCreated(PropertyEnumerator propEnum)
-        {
-            Grid.InPlaceControlCreated(mInPlaceCtrl);
-        }
+        protected void NotifyInPlaceControlCreated(PropertyEnumerator propEnum) => grid.InPlaceControlCreated(mInPlaceCtrl);
 
         /// <summary>Puts the in-place control over the value cell.</summary>
         protected void MoveControl(Rectangle valueRect, PropertyEnumerator propEnum)
         {
             if (mInPlaceCtrl != null)
-                mInPlaceCtrl.Bounds = valueRect;
+                grid.PlaceControl(mInPlaceCtrl, valueRect);
         }
     }
 
     /// <summary>The built-in feels, registered by name when the grid is made.</summary>
     internal class BuiltInFeel : PropertyFeel
     {
-        internal readonly string Name;
+        private readonly string name;
 
         public BuiltInFeel(PropertyGrid grid, string name) : base(grid)
         {
-            Name = name;
+            this.name = name;
         }
 
         public override Control ShowControl(Rectangle valueRect, PropertyEnumerator propEnum)
         {
             if (mInPlaceCtrl == null)
             {
-                mInPlaceCtrl = new PropInPlaceTextbox();
+                mInPlaceCtrl = Create();
                 mInPlaceCtrl.Visible = false;
                 mInPlaceCtrl.Parent = mParentWnd;
+                NotifyInPlaceControlCreated(propEnum);
             }
-            NotifyInPlaceControlCreated(propEnum);
             ((IInPlaceControl)mInPlaceCtrl).OwnerPropertyEnumerator = propEnum;
-            mInPlaceCtrl.Text = propEnum.Property.Value.DisplayString;
+            mInPlaceCtrl.Font = propEnum.Property.Value.Font;
             return base.ShowControl(valueRect, propEnum);
+        }
+
+        private Control Create()
+        {
+            switch (name)
+            {
+                case "list":
+                case "editlist":
+                    return new PropInPlaceList(name == "editlist");
+                case "updown":
+                    return new PropInPlaceUpDown();
+                case "datetime":
+                    return new PropInPlaceDateTime();
+                case "trackbar":
+                    return new PropInPlaceTrackBar();
+                case "fontbutton":
+                    return new PropInPlaceFontButton();
+            }
+            // "edit", "editpwd", "maskededit" (the mask is checked on commit), "multilineedit"
+            return new PropInPlaceTextbox { PasswordChar = name == "editpwd" ? '*' : '\0', Multiline = name == "multilineedit" };
         }
     }
 }

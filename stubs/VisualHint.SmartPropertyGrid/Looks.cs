@@ -145,7 +145,7 @@ namespace VisualHint.SmartPropertyGrid
     /// <summary>The text laid into an edit mask.</summary>
     public class PropertyMaskedEditLook : PropertyLook
     {
-        private readonly string mask;
+        internal readonly string mask;
 
         public PropertyMaskedEditLook(string mask)
         {

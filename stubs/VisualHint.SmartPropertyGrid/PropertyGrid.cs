@@ -30,7 +30,7 @@ namespace VisualHint.SmartPropertyGrid
         internal readonly List<Property> Roots = new List<Property>();
         private List<Property> visibleRows;
         private int totalHeight, scrollPos, updateCount, labelColumnWidth, leftColumnWidth = 16, verticalMargin = 2;
-        private bool toolbarVisibility = true;
+        private bool toolbarVisibility = true, scrolling;
         private DisplayModes displayMode;
         private readonly ToolStrip toolbar = new ToolStrip();
         private readonly ToolStripButton categorizedButton = new ToolStripButton();
@@ -73,6 +73,13 @@ namespace VisualHint.SmartPropertyGrid
         /// <summary>The stand-in has no licensing: does nothing.</summary>
         public static void ActivateRuntimeLicense() { }
 
+        /// <summary>The row height follows the font.</summary>
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            RowsChanged();
+        }
+
         /// <summary>Focus entering or leaving the grid changes the selection colour.</summary>
         protected override void OnEnter(EventArgs e)
         {
@@ -95,9 +102,8 @@ namespace VisualHint.SmartPropertyGrid
         public ToolTipModes ToolTipMode { get; set; }
         /// <summary>Read-only values use ReadOnlyForeColor (ReadOnly) or DisabledForeColor (Disabled).</summary>
         public ReadOnlyVisuals ReadOnlyVisual { get; set; }
-        /// <summary>Kept; the stand-in has no comments pane.</summary>
+        /// <summary>Kept, with CommentsLock; the stand-in has no comments pane.</summary>
         public bool CommentsVisibility { get; set; }
-        /// <summary>Kept; the stand-in has no comments pane.</summary>
         public bool CommentsLock { get; set; }
         public Color SelectedBackColor { get; set; }
         public Color SelectedNotFocusedBackColor { get; set; }
@@ -212,9 +218,7 @@ namespace VisualHint.SmartPropertyGrid
 
         /// <summary>A row showing text as a link.</summary>
         public PropertyEnumerator AppendHyperLinkProperty(PropertyEnumerator parent, int id, string text, string comment)
-        {
-            return Append(parent, new Property(this, id, text) { Comment = comment, IsHyperLink = true });
-        }
+            => Append(parent, new Property(this, id, text) { Comment = comment, IsHyperLink = true });
 
         private PropertyEnumerator Append(PropertyEnumerator parent, Property row)
         {
@@ -350,10 +354,7 @@ namespace VisualHint.SmartPropertyGrid
         public PropertyEnumerator FirstProperty => new PropertyEnumerator(this, Roots.Count > 0 ? Roots[0] : null);
 
         /// <summary>The first row in view.</summary>
-        public PropertyEnumerator FirstDisplayedProperty
-        {
-            get { return new PropertyVisibleDeepEnumerator(this, VisibleRows.Find(r => r.Top + RowHeight(r) > scrollPos)); }
-        }
+        public PropertyEnumerator FirstDisplayedProperty => new PropertyVisibleDeepEnumerator(this, VisibleRows.Find(r => r.Top + RowHeight(r) > scrollPos));
 
         /// <summary>Selects the row, scrolls it into view and raises OnPropertySelected.</summary>
         public bool SelectProperty(PropertyEnumerator propEnum)
@@ -396,7 +397,7 @@ namespace VisualHint.SmartPropertyGrid
         }
 
         internal int RowHeight(Property row) => BasicPropertyHeight * row.HeightMultiplier;
-        private int ContentWidth => pane.ClientSize.Width - (vbar.Visible ? vbar.Width : 0);
+        private int ContentWidth => pane.ClientSize.Width - (scrolling ? vbar.Width : 0);
 
         /// <summary>Where the value column starts.</summary>
         internal int LabelColumnWidth
@@ -409,10 +410,7 @@ namespace VisualHint.SmartPropertyGrid
         }
 
         /// <summary>Where the label text starts: after the indent, the glyph column and the image.</summary>
-        internal int LabelIndent(Property row)
-        {
-            return (row.DisplayDepth + 1) * leftColumnWidth + (RowImage(row) != null ? ImageList.ImageSize.Width + 2 : 0);
-        }
+        internal int LabelIndent(Property row) => (row.DisplayDepth + 1) * leftColumnWidth + (RowImage(row) != null ? ImageList.ImageSize.Width + 2 : 0);
 
         internal bool EllipsisOnValues => ((int)EllipsisMode & 2) != 0;
 
@@ -421,20 +419,14 @@ namespace VisualHint.SmartPropertyGrid
             return ImageList != null && row.ImageIndex >= 0 && row.ImageIndex < ImageList.Images.Count ? ImageList.Images[row.ImageIndex] : null;
         }
 
-        private int TotalHeight
-        {
-            get
-            {
-                List<Property> rows = VisibleRows;
-                return totalHeight;
-            }
-        }
+        /// <summary>Height of all shown rows (computed with VisibleRows).</summary>
+        private int TotalHeight => VisibleRows.Count > 0 ? totalHeight : 0;
 
         private void UpdateScroll()
         {
             int view = pane.ClientSize.Height;
-            vbar.Visible = view > 0 && TotalHeight > view;
-            if (vbar.Visible)
+            vbar.Visible = scrolling = view > 0 && TotalHeight > view;
+            if (scrolling)
             {
                 vbar.Maximum = TotalHeight - 1;
                 vbar.LargeChange = view;
@@ -446,7 +438,7 @@ namespace VisualHint.SmartPropertyGrid
         private void ScrollTo(int pos)
         {
             pos = Math.Max(0, Math.Min(pos, TotalHeight - pane.ClientSize.Height));
-            if (vbar.Visible)
+            if (scrolling && updateCount == 0)
                 vbar.Value = pos;
             if (pos != scrollPos)
             {

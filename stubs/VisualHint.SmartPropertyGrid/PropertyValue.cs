@@ -103,7 +103,7 @@ namespace VisualHint.SmartPropertyGrid
         public PropertyValidatorBase Validator { get; set; }
         /// <summary>Text colour of the value; Color.Empty uses the grid's.</summary>
         public Color ForeColor { get; set; }
-        /// <summary>Image shown before the value: ImageList[ImageIndex] at ImageSize.</summary>
+        /// <summary>Image shown before the value: ImageList[ImageIndex], else the image of the value's place in the displayed values.</summary>
         public ImageList ImageList { get; set; }
         public Size ImageSize { get; set; }
         public int ImageIndex { get; set; }
@@ -201,10 +201,11 @@ namespace VisualHint.SmartPropertyGrid
         public void DrawValue(Graphics g, Rectangle valueRect, Color textColor, PropertyEnumerator propEnum, string text, bool multiline, DrawValueIn drawIn)
         {
             Rectangle r = valueRect;
-            if (ImageList != null && ImageIndex >= 0 && ImageIndex < ImageList.Images.Count)
+            int index = ImageList == null ? -1 : ImageIndex >= 0 ? ImageIndex : Array.IndexOf(GetDisplayedValues(), text);
+            if (index >= 0 && index < ImageList.Images.Count)
             {
                 Size size = ImageSize.IsEmpty ? ImageList.ImageSize : ImageSize;
-                g.DrawImage(ImageList.Images[ImageIndex], r.X + 2, r.Y + (r.Height - size.Height) / 2, size.Width, size.Height);
+                g.DrawImage(ImageList.Images[index], r.X + 2, r.Y + (r.Height - size.Height) / 2, size.Width, size.Height);
                 r.X += size.Width + 4;
                 r.Width -= size.Width + 4;
             }

@@ -9,6 +9,15 @@ namespace torneTec.Common.BasicDotNetControls
     /// </summary>
     public class DSTreeView : TreeView
     {
+        /// <summary>
+        /// Like a native tree view, it paints straight to the screen, so an owner draw on the
+        /// control's own Graphics is not overwritten by a back buffer.
+        /// </summary>
+        protected override bool DoubleBuffered
+        {
+            get { return false; }
+            set { }
+        }
     }
 
     /// <summary>
