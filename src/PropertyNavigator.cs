@@ -962,6 +962,11 @@ namespace torneTec.Common.PropertyConfiguration
           nodeFont = this.Font;
         }
 
+        // The background is filled first: Mono's TextRenderer draws no background colour.
+        using (SolidBrush bgBrush = new SolidBrush(bgColor))
+        {
+          e.Graphics.FillRectangle(bgBrush, bgRect);
+        }
         TextRenderer.DrawText(e.Graphics, e.Node.Text, nodeFont, bgRect, textColor, bgColor, TextFormatFlags.VerticalCenter);
       }
       catch (Exception)

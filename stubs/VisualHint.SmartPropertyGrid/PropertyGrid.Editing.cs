@@ -179,7 +179,7 @@ namespace VisualHint.SmartPropertyGrid
                     OnValueValidation(new ValueValidationEventArgs(propEnum, newValue, PropertyValue.ValueValidationResult.OutsideOfAcceptableRange));
                     return false;
                 }
-                value.PreviousValue = value.Value;
+                value.PreviousValue = value.KnownValue;
                 value.Write(newValue);
                 if (value.Validator != null)
                     value.Validator.Check(propEnum, newValue, true);

@@ -28,6 +28,7 @@ namespace VisualHint.SmartPropertyGrid
         private readonly PropertyDescriptor descriptor;
         private readonly Type managedType;
         private object managedValue;
+        private object knownValue;
         private readonly List<Attribute> attributes = new List<Attribute>();
         private Color backColor;
         private bool readOnly;
@@ -39,6 +40,7 @@ namespace VisualHint.SmartPropertyGrid
             descriptor = TypeDescriptor.GetProperties(container)[memberName];
             if (descriptor == null)
                 throw new ArgumentException("No member " + memberName + " in the container.", "memberName");
+            knownValue = descriptor.GetValue(container);
         }
 
         internal PropertyValue(Property owner, Type valueType, object value, Attribute[] attributes)
@@ -74,9 +76,13 @@ namespace VisualHint.SmartPropertyGrid
             }
         }
 
+        /// <summary>The value as the grid last wrote it: the container's member may have changed since.</summary>
+        internal object KnownValue => descriptor != null ? knownValue : Value;
+
         /// <summary>Writes the value without validation or notifications, then repaints.</summary>
         internal void WriteValue(object value)
         {
+            knownValue = value;
             if (descriptor != null)
                 descriptor.SetValue(container, value);
             else
