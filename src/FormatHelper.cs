@@ -74,7 +74,7 @@ namespace torneTec.Common.PropertyConfiguration
         {
             HexPrefix hexPrefix = HexPrefix.None;
             // "0x" is tested first because "x" would never match it; the test ignores case, so
-            // "0X" and "X" also count. Leading whitespace is ignored here but not by
+            // "0X" and "X" also count. Leading whitespace is ignored here and by
             // EnsureHexFormat.
             if (hexVal.Trim().StartsWith("0x", true, culture))
             {
@@ -100,7 +100,7 @@ namespace torneTec.Common.PropertyConfiguration
                 index = 1;
             else if (hexPrefix == HexPrefix.LeadingZero)
                 index = 2;
-            return hexVal.Remove(0, index);
+            return hexVal.Trim().Remove(0, index);
         }
     }
 }

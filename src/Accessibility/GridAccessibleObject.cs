@@ -41,7 +41,7 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
             // Only indexes filled by the last TotalCount are valid; anything outside 0..Count-1
             // returns null, which ends navigation at the first and last row.
             if ((index >= 0) && ((index < propEnums.Count)))
-                return new NodeAccessibleObject(propEnums[index]);
+                return new NodeAccessibleObject(this, propEnums[index]);
             return null;
         }
 
@@ -54,7 +54,7 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
             // The grid reports "no selection" by returning an enumerator that sits on its own
             // right bound.
             if (propEnum != propEnum.RightBound)
-                return new NodeAccessibleObject(propEnum);
+                return new NodeAccessibleObject(this, propEnum);
             return null;
         }
 
@@ -179,9 +179,11 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
         internal sealed class NodeAccessibleObject : AccessibleObject
         {
             private PropertyEnumerator propEnum;
+            private GridAccessibleObject owner;
 
-            public NodeAccessibleObject(PropertyEnumerator propEnum)
+            public NodeAccessibleObject(GridAccessibleObject owner, PropertyEnumerator propEnum)
             {
+                this.owner = owner;
                 this.propEnum = propEnum;
             }
 
@@ -227,7 +229,7 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
             {
                 PropertyVisibleDeepEnumerator pEnum = Editor.SelectedPropertyEnumerator;
                 if (pEnum != pEnum.RightBound)
-                    return new NodeAccessibleObject(pEnum);
+                    return new NodeAccessibleObject(owner, pEnum);
                 return null;
             }
 
@@ -272,7 +274,7 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
                 }
             }
 
-            public override AccessibleObject Parent { get { return Editor.AccessibilityObject; } }
+            public override AccessibleObject Parent { get { return owner; } }
 
             public override Rectangle Bounds
             {

@@ -61,8 +61,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         /// <returns>true if filter can convert value; otherwise false</returns>
         public bool CanFilter(object value)
         {
-            // Throws when the stored value is null.
-            return this.value.Equals(value);
+            return object.Equals(this.value, value);
         }
 
         #endregion
