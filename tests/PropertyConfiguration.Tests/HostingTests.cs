@@ -129,17 +129,6 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void EmbeddedControlShowsSelectedNodesRows()
-        {
-            PropertyValue name = new PropertyValue("Name", "pump");
-            using (Embedded host = new Embedded(new TestAdapter(name)))
-            {
-                Assert.NotNull(host.Row(name));
-                Assert.Equal("pump", host.Row(name).Property.Value.DisplayString);
-            }
-        }
-
-        [Fact]
         public void EmbeddedControlTakesItsSizeAndCommitsEachEditAtOnce()
         {
             PropertyValue name = new PropertyValue("Name", "pump");

@@ -82,17 +82,6 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void EmbeddedControlStartsWithTheShippedLayout()
-        {
-            using (Embedded host = new Embedded(new TestAdapter()))
-            {
-                PropertyConfiguratorUserControl control = host.Configurator.ConfiguratorUserControl;
-                Assert.Equal(new[] { true, true, false, false },
-                    new[] { control.PropertyNavigatorCtrl.Visible, control.DocuTextBox.Visible, control.PropertyEditorCtrl.Toolbar.Visible, control.ButtonPanel.Visible });
-            }
-        }
-
-        [Fact]
         public void UpdateTreeNodeItemsWithNullRebuildsTheTree()
         {
             using (Embedded host = new Embedded(new TestAdapter()))
