@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Reflection;
 using System.Windows.Forms;
 using torneTec.Common.MessageHandler;
@@ -218,11 +219,12 @@ namespace PropertyConfiguration.Tests
                 EventHandler idle = null;
                 idle = delegate
                 {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != host.Form);
-                    if (dialog != null)
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != host.Form && f.Visible);
+                    ListBox sizes = dialog == null ? null : dialog.Controls.OfType<ListBox>().FirstOrDefault(l => l.Items.Contains("14"));
+                    if (sizes != null)
                     {
                         Application.Idle -= idle;
-                        dialog.Controls.OfType<ListBox>().Single(l => l.Items.Contains("14")).SelectedItem = "14";
+                        sizes.SelectedItem = "14";
                         dialog.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
                     }
                 };
@@ -272,7 +274,7 @@ namespace PropertyConfiguration.Tests
             {
                 int dirty = 0;
                 bool apply = false;
-                configurator.ConfigurationDirty += (s, e) => dirty++;
+                configurator.ConfigurationDirty += (s, e) => Interlocked.Increment(ref dirty);
                 HostingTests.ShowModal(configurator, new object(), form =>
                 {
                     PropertyConfiguratorButtonPanel panel = configurator.ConfiguratorUserControl.ButtonPanel;
@@ -282,6 +284,8 @@ namespace PropertyConfiguration.Tests
                     form.Close();
                 });
                 Assert.Equal(commits, adapter.Commits);
+                // ConfigurationDirty is raised on a thread-pool thread.
+                SpinWait.SpinUntil(() => Volatile.Read(ref dirty) >= commits, 5000);
                 Assert.Equal(commits, dirty);
                 Assert.Equal(applyAfter, apply);
             }
