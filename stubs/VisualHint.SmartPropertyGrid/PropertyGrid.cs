@@ -154,6 +154,9 @@ namespace VisualHint.SmartPropertyGrid
                 categorizedButton.Checked = value == DisplayModes.Categorized;
                 alphabeticalButton.Checked = !categorizedButton.Checked;
                 RowsChanged();
+                // A selected category that the mode hides hands the selection to the first row shown.
+                if (SelectedRow != null && !VisibleRows.Contains(SelectedRow) && VisibleRows.Count > 0)
+                    SelectProperty(new PropertyVisibleDeepEnumerator(this, VisibleRows[0]));
                 EnsureVisible(SelectedPropertyEnumerator);
             }
         }
