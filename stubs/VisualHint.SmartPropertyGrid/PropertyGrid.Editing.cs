@@ -94,8 +94,8 @@ namespace VisualHint.SmartPropertyGrid
                 list.CloseList();
             if (ctrl.ContainsFocus)
             {
-                if (ipc != null && !ipc.RealtimeChange && ctrl is IValueEditor)
-                    ((IValueEditor)ctrl).Commit();
+                if (ctrl is IValueEditor)
+                    InPlace.Leave(ipc);
                 InternalGrid.Focus();
             }
             ctrl.Visible = false;
