@@ -708,6 +708,15 @@ namespace torneTec.Common.PropertyConfiguration
       var property = propEnum.Property;
       var propertyValue = propertyItem as IPropertyValue;
 
+      // The range is applied first, so a new value is checked against the new range.
+      if ((changeState & PropertyItemChangeStates.Range) != 0)
+      {
+        if (propertyValue != null)
+        {
+          this.CreateValidator(propertyValue, propEnum);
+        }
+      }
+
       // Requested and Dependend changes write the new value into the grid and mark the
       // configuration dirty. Triggered changes only repaint the shown text.
       if (propertyItem.Modified == ModificationType.Requested || propertyItem.Modified == ModificationType.Dependend)
@@ -790,14 +799,6 @@ namespace torneTec.Common.PropertyConfiguration
 
       // The remaining flags apply whatever the Modified kind is, unless the triggered value-only
       // branch returned early.
-      if ((changeState & PropertyItemChangeStates.Range) != 0)
-      {
-        if (propertyValue != null)
-        {
-          this.CreateValidator(propertyValue, propEnum);
-        }
-      }
-
       if ((changeState & PropertyItemChangeStates.ReadOnly) != 0)
       {
         if (propertyValue != null)

@@ -584,6 +584,8 @@ namespace torneTec.Common.PropertyConfiguration
             // released. Otherwise releasing the lock would replay them against the new controls.
             m_LockedOperations.Reset();
             m_LockedOperations.LockState = false;
+            // A new session starts clean: the dirty flag of an earlier dialog is not carried over.
+            Dirty = false;
         }
 
         /// <summary>
@@ -1602,11 +1604,16 @@ namespace torneTec.Common.PropertyConfiguration
             }
         }
 
+        /// <summary>
+        /// Closes the form with OK only when nothing was dirty or the commit succeeded; after a
+        /// failed commit it stays open.
+        /// </summary>
         internal void OKButton_Click(object sender, EventArgs e)
         {
-            if (Dirty)
+            Form form = configuratorUserControl.FindForm();
+            if ((Dirty == false || PerformCommit(false)) && form != null)
             {
-                PerformCommit(false);
+                form.DialogResult = DialogResult.OK;
             }
         }
 
@@ -1639,15 +1646,11 @@ namespace torneTec.Common.PropertyConfiguration
                 }
                 if (bApply || committed == false)
                 {
-                    TreeNode selected = navigator.SelectedNode;
                     // Assumes a node is selected. A null SelectedNode here would throw.
                     ITreeNodeItem selectedItem = navigator.SelectedNode.Tag as ITreeNodeItem;
-                    // The modified flags are reset only for Apply. After a failed OK they remain,
-                    // and the edits stay marked.
-                    PopulateNavigator(DataSourceAdapter.RootNode, selectedItem, bApply);
-                    // The old TreeNode object is selected again, although the rebuild has replaced
-                    // it with new nodes.
-                    navigator.SelectedNode = selected;
+                    // The modified flags are reset only after a successful commit. After a failed
+                    // OK or Apply they remain, and the edits stay marked.
+                    PopulateNavigator(DataSourceAdapter.RootNode, selectedItem, committed);
                 }
                 Cursor.Current = Cursors.Default;
             }

@@ -52,14 +52,13 @@ namespace torneTec.Common.PropertyConfiguration
             Button tmpControl = new System.Windows.Forms.Button();
             buttonMinSize = tmpControl.Size;
 
-            //OK button and DialogResult
+            //OK button: its click handler sets the form's DialogResult once the commit succeeded
             buttonOk.Name = "dsOK";
             buttonOk.AccessibleName = buttonOk.Name;
             buttonOk.TabStop = true;
             buttonOk.UseVisualStyleBackColor = true;
             buttonOk.MinimumSize = buttonMinSize;
             buttonOk.TabIndex = tabStartIndex;
-            buttonOk.DialogResult = DialogResult.OK;
             // Tab order is consecutive from tabStartIndex: OK, Cancel, Apply, Help. For example, a
             // start of 5 gives 5, 6, 7, 8.
             tabStartIndex++;

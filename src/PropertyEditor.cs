@@ -108,14 +108,15 @@ namespace torneTec.Common.PropertyConfiguration
         // Tag throws here.
         propertyValue.Modified = ModificationType.Requested;
 
+        // Set before the event, so a handler that commits at once (the embedded control) clears it.
+        configurator.SetConfigurationDirty(true);
+
         PropertyValueChangedEventArgs pcArgs = new PropertyValueChangedEventArgs(propertyValue);
         configurator.OnPropertyValueChanged(pcArgs);
 
         // An AdditionalValueKey already set by an earlier handler is not overwritten.
         if (e.AdditionalValueKey == null)
           e.AdditionalValueKey = pcArgs;
-
-        configurator.SetConfigurationDirty(true);
 
         // The previous value becomes the new default, so the grid shows the changed value as
         // differing from what it replaced.

@@ -292,6 +292,52 @@ namespace PropertyConfiguration.Tests
         }
 
         [Theory]
+        [InlineData("Apply")]
+        [InlineData("OK")]
+        public void AFailedCommitKeepsTheDialogOpenAndTheEditsMarked(string button)
+        {
+            PropertyValue name = new PropertyValue("Name", "pump");
+            TestAdapter adapter = new TestAdapter(name) { OnCommit = () => false };
+            using (PropertyConfiguratorModal configurator = HostingTests.Modal(adapter))
+            {
+                DialogResult result = HostingTests.ShowModal(configurator, new object(), form =>
+                {
+                    PropertyConfiguratorButtonPanel panel = configurator.ConfiguratorUserControl.ButtonPanel;
+                    Type(Select(configurator.ConfiguratorUserControl.PropertyEditorCtrl, name), "valve");
+                    (button == "OK" ? panel.OKButton : panel.ApplyButton).PerformClick();
+                    form.Close();
+                });
+                Assert.Equal(1, adapter.Commits);
+                Assert.Equal(DialogResult.Cancel, result);
+                Assert.Equal(ModificationType.Requested, name.Modified);
+            }
+        }
+
+        [Fact]
+        public void ApplyKeepsTheEditedNodeSelectedInTheRebuiltTreeAndANewDialogStartsClean()
+        {
+            PropertyValue name = new PropertyValue("Name", "pump");
+            TestAdapter adapter = new TestAdapter(name);
+            adapter.OnCommit = () => { adapter.BuildDataStructure(null, null); return true; };
+            using (PropertyConfiguratorModal configurator = HostingTests.Modal(adapter))
+            {
+                object selected = null;
+                HostingTests.ShowModal(configurator, new object(), form =>
+                {
+                    Type(Select(configurator.ConfiguratorUserControl.PropertyEditorCtrl, name), "valve");
+                    configurator.ConfiguratorUserControl.ButtonPanel.ApplyButton.PerformClick();
+                    selected = configurator.ConfiguratorUserControl.PropertyNavigatorCtrl.SelectedNode.Tag;
+                    Type(Select(configurator.ConfiguratorUserControl.PropertyEditorCtrl, name), "gate");
+                    configurator.ConfiguratorUserControl.ButtonPanel.CancelButton.PerformClick();
+                });
+                Assert.Same(adapter.RootNode, selected);
+                DialogResult result = HostingTests.ShowModal(configurator, new object(), form => configurator.ConfiguratorUserControl.ButtonPanel.OKButton.PerformClick());
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal(1, adapter.Commits);
+            }
+        }
+
+        [Theory]
         [InlineData("range", RangeBoundaries.Default, 10, true)]
         [InlineData("range", RangeBoundaries.Default, 11, false)]
         [InlineData("range", RangeBoundaries.Default, 0, false)]
@@ -354,6 +400,21 @@ namespace PropertyConfiguration.Tests
                 Grid.Property p = pe == null ? null : pe.Property;
                 Assert.Equal(row, p == null ? "hidden" : string.Join(" ", p.DisplayName, p.Value.DisplayString, p.Value.IsDefault ? "plain" : "modified", p.Enabled, p.Value.ReadOnly,
                     string.Join(",", p.Value.GetDisplayedValues()), ((PropertyValueRangeValidator)p.Value.Validator).Range.Max, host.Configurator.Dirty));
+            }
+        }
+
+        [Fact]
+        public void UpdateChecksANewValueAgainstTheRangeUpdatedWithIt()
+        {
+            PropertyValue speed = new PropertyValue("Speed", 100) { Range = new PropertyValueRange<int>(0, 500, 1) };
+            using (Embedded host = new Embedded(new TestAdapter(speed)))
+            {
+                speed.Value = 1000;
+                speed.Range = new PropertyValueRange<int>(0, 5000, 1);
+                speed.Modified = ModificationType.Requested;
+                host.Adapter.Callback.UpdatePropertyItems(new PropertyItemChangedEventArgs(speed, PropertyItemChangeStates.Value | PropertyItemChangeStates.Range));
+                Assert.Equal("1000", host.Row(speed).Property.Value.DisplayString);
+                Assert.Empty(host.Messages.Messages);
             }
         }
 

@@ -141,6 +141,7 @@ namespace PropertyConfiguration.Tests
                 Assert.Equal(new Size(320, 240), host.Configurator.UserControl.ClientSize);
                 Assert.Equal("valve", name.Value);
                 Assert.Equal(1, host.Adapter.Commits);
+                Assert.False(host.Configurator.ConfiguratorUserControl.ButtonPanel.ApplyButton.Enabled);
                 host.Configurator.Visible = false;
                 Assert.False(host.Configurator.UserControl.Visible);
             }

@@ -39,6 +39,7 @@ namespace PropertyConfiguration.Tests
         public IPropertyConfiguratorCallback Callback;
         public int Builds, Commits;
         public Func<object, bool> Accepts = ds => true;
+        public Func<bool> OnCommit = () => true;
 
         public TestAdapter(params PropertyValue[] values)
         {
@@ -52,7 +53,7 @@ namespace PropertyConfiguration.Tests
 
         public void Initialize(IPropertyConfiguratorCallback propertyConfigurator) { Callback = propertyConfigurator; }
         public bool CanConfigure(object dataSource, object selectedItem) { return Accepts(dataSource); }
-        public bool Commit() { Commits++; return true; }
+        public bool Commit() { Commits++; return OnCommit(); }
         public void Dispose() { }
 
         public void BuildDataStructure(object dataSource, object selectedItem)
