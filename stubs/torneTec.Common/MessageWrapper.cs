@@ -20,11 +20,11 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
     }
 
     /// <summary>
-    /// Writes each message as one line to standard error; errors meant for a box are also shown in a MessageBox.
+    /// Writes each message as one line to standard error; errors meant for a box (not the Details ones) are also shown in a MessageBox.
     /// </summary>
     public class MessageWrapper : IMessageWrapper
     {
-        private const DialogFormat BoxFormats = DialogFormat.MessageBox | DialogFormat.MessageBoxAndTechnicalDetails | DialogFormat.Ok | DialogFormat.Details;
+        private const DialogFormat BoxFormats = DialogFormat.MessageBox | DialogFormat.MessageBoxAndTechnicalDetails | DialogFormat.Ok;
 
         private readonly int mainModuleNumber;
         private readonly int subModuleNumber;

@@ -41,6 +41,31 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
+        public void NodeWithoutPropertyNodesShowsAnEmptyGridAndNoBox()
+        {
+            using (Embedded host = new Embedded(new ShapedAdapter(a => a.Child.PropertyNodes.Clear()), null, true))
+            {
+                Form box = null;
+                EventHandler idle = null;
+                idle = delegate
+                {
+                    box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != host.Form && f.Visible);
+                    if (box != null)
+                    {
+                        Application.Idle -= idle;
+                        box.Close();
+                    }
+                };
+                Application.Idle += idle;
+                Tree(host).SelectedNode = Tree(host).Nodes[0].Nodes[0];
+                Application.Idle -= idle;
+                host.Form.Activate();
+                Assert.Null(box);
+                Assert.Null(host.Grid.FirstProperty.Property);
+            }
+        }
+
+        [Fact]
         public void TreeNodesTakeTheItemsLookAndKeepTheirExpandState()
         {
             TreeNodeItem shown = new TreeNodeItem("A") { ForeColor = Color.Red, BackColor = Color.Yellow, Font = new Font(FontFamily.GenericSansSerif, 9f, FontStyle.Bold), ImageIndex = 1, Description = "tip", Expanded = false };
