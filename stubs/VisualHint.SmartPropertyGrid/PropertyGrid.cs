@@ -46,6 +46,7 @@ namespace VisualHint.SmartPropertyGrid
         {
             pane = new GridPane(this);
             pane.Dock = DockStyle.Fill;
+            HandHelpOn(pane);
             vbar.Dock = DockStyle.Right;
             vbar.Visible = false;
             vbar.ValueChanged += delegate { if (vbar.Value != scrollPos) ScrollTo(vbar.Value); };
@@ -486,6 +487,18 @@ namespace VisualHint.SmartPropertyGrid
                 return;
             e.Handled = true;
             SelectProperty(new PropertyVisibleDeepEnumerator(this, row));
+        }
+
+        /// <summary>
+        /// Windows Forms hands an unhandled HelpRequested on to the parent control, Mono does not: the
+        /// pane, the in-place controls and their parts hand it on to the grid.
+        /// </summary>
+        private void HandHelpOn(Control ctrl)
+        {
+            ctrl.HelpRequested += (s, e) => { if (!e.Handled) OnHelpRequested(e); };
+            ctrl.ControlAdded += (s, e) => HandHelpOn(e.Control);
+            foreach (Control child in ctrl.Controls)
+                HandHelpOn(child);
         }
 
         private void PaintRows(Graphics g, Rectangle clip)

@@ -212,7 +212,7 @@ namespace PropertyConfiguration.Tests
             RecordingHelp help = new RecordingHelp();
             using (Embedded host = new Embedded(new ShapedAdapter(a => a.RootNode.HelpId = 7, pressure), help))
             {
-                Control pressed = onGrid ? (Control)host.Grid : Tree(host);
+                Control pressed = onGrid ? host.Grid.InPlaceControl : Tree(host);
                 typeof(Control).GetMethod("OnHelpRequested", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pressed, new object[] { new HelpEventArgs(Point.Empty) });
                 Assert.Equal(topic, help.Id);
                 help.Id = -1;
