@@ -489,6 +489,15 @@ namespace VisualHint.SmartPropertyGrid
             SelectProperty(new PropertyVisibleDeepEnumerator(this, row));
         }
 
+        /// <summary>In TabNavigationOnly, Tab and Shift+Tab select the next and previous row; past the last and first row they leave the grid.</summary>
+        protected override bool ProcessTabKey(bool forward)
+        {
+            if (NavigationKeyMode != NavigationKeyModes.TabNavigationOnly)
+                return base.ProcessTabKey(forward);
+            int i = VisibleRows.IndexOf(SelectedRow) + (forward ? 1 : -1);
+            return i >= 0 && i < VisibleRows.Count && SelectProperty(new PropertyVisibleDeepEnumerator(this, VisibleRows[i]));
+        }
+
         /// <summary>
         /// Windows Forms hands an unhandled HelpRequested on to the parent control, Mono does not: the
         /// pane, the in-place controls and their parts hand it on to the grid.

@@ -191,7 +191,7 @@ namespace PropertyConfiguration.Tests
         /// <summary>
         /// Sets (or, for a null value, removes) one key of a config file's text.
         /// </summary>
-        private static string Set(string config, string key, string value)
+        internal static string Set(string config, string key, string value)
         {
             if (key == null)
             {
@@ -205,7 +205,7 @@ namespace PropertyConfiguration.Tests
         /// Runs <paramref name="read"/> in a new AppDomain whose folder holds the library (no plug-ins)
         /// with its config file edited by <paramref name="edit"/>.
         /// </summary>
-        private static string InFreshDomain(Func<string, string> edit, Func<DomainProbe, string> read)
+        internal static string InFreshDomain(Func<string, string> edit, Func<DomainProbe, string> read)
         {
             const string Config = "torneTec.Common.PropertyConfiguration.dll.config";
             string bin = Path.GetDirectoryName(new Uri(typeof(PropertyConfigurator).Assembly.CodeBase).LocalPath);
@@ -257,6 +257,24 @@ namespace PropertyConfiguration.Tests
             {
                 PropertyConfiguratorUserControl control = configurator.ConfiguratorUserControl;
                 return string.Join(" ", control.ShowTree, control.ShowToolbar, control.ShowDescription, control.SplitterOrientation, control.DialogButtonsMode == PropertyConfiguratorDialogButtons.ShowAllButtons);
+            }
+        }
+
+        /// <summary>Tab twice on the pane of a grid with two rows: the selected row and whether the grid has the focus after each.</summary>
+        public string TabThroughRows()
+        {
+            using (Embedded host = new Embedded(new TestAdapter(new PropertyValue("Alpha", 1), new PropertyValue("Beta", 2))))
+            {
+                Control pane = host.Grid.InternalGrid;
+                pane.Focus();
+                string shown = "";
+                for (int i = 0; i < 2; i++)
+                {
+                    Message tab = Message.Create(pane.Handle, 0x0100, (IntPtr)Keys.Tab, IntPtr.Zero);
+                    pane.PreProcessMessage(ref tab);
+                    shown += host.Grid.SelectedPropertyEnumerator.Property.DisplayName + " " + host.Grid.ContainsFocus + " ";
+                }
+                return shown.Trim();
             }
         }
 

@@ -251,6 +251,13 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
+        public void WithTabbedBrowsingTabGoesFromRowToRowAndLeavesTheGridPastTheLast()
+        {
+            string shown = InfrastructureTests.InFreshDomain(config => InfrastructureTests.Set(config, "EditorTabbedBrowsing", "true"), probe => probe.TabThroughRows());
+            Assert.Equal("Beta True Beta False", shown);
+        }
+
+        [Fact]
         public void AdapterUpdatesTheShownRows()
         {
             PropertyValue count = new PropertyValue("Count", 5);
