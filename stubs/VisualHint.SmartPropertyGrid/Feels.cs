@@ -26,11 +26,16 @@ namespace VisualHint.SmartPropertyGrid
             mParentWnd = grid.InternalGrid;
         }
 
-        /// <summary>Shows the in-place control over the value cell, loaded with the row's value, and returns it.</summary>
+        /// <summary>
+        /// Shows the in-place control over the value cell, loaded with the row's value, and returns it;
+        /// for a row that is not selected, selects it (which shows the control).
+        /// </summary>
         public virtual Control ShowControl(Rectangle valueRect, PropertyEnumerator propEnum)
         {
             if (mInPlaceCtrl == null)
                 return null;
+            if (!propEnum.Property.Selected && grid.SelectProperty(propEnum))
+                return mInPlaceCtrl;
             MoveControl(valueRect, propEnum);
             IValueEditor editor = mInPlaceCtrl as IValueEditor;
             if (editor != null)

@@ -356,6 +356,28 @@ namespace PropertyConfiguration.Tests
             }
         }
 
+        [Fact]
+        public void AccessibleEditOnAnUnselectedRowSelectsItAndTypedDigitsReachItsUpDown()
+        {
+            PropertyValue count = new PropertyValue("Count", 5) { PropertyControl = new PropertyUpDownCtrl() };
+            using (Embedded host = new Embedded(new TestAdapter(new PropertyValue("Name", "pump"), count)))
+            {
+                AccessibleObject table = host.Grid.AccessibilityObject.GetChild(1);
+                table.GetChildCount();
+                table.GetChild(2).GetChild(1).DoDefaultAction();
+                Assert.True(host.Row(count).Property.Selected);
+                // A typed digit goes to the focused control (key input does not reach windows under Xvfb).
+                Control focused = host.Form;
+                while (!focused.Focused)
+                {
+                    focused = focused.Controls.Cast<Control>().First(c => c.ContainsFocus);
+                }
+                Message digit = Message.Create(focused.Handle, 0x0102, (IntPtr)'7', IntPtr.Zero);
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(focused, new object[] { digit });
+                Assert.Equal("7", host.Grid.InPlaceControl.Controls.OfType<TextBox>().Single().Text);
+            }
+        }
+
         [Theory]
         [InlineData(1, -1, AccessibleNavigation.Next, "Beta")]
         [InlineData(1, -1, AccessibleNavigation.Down, "Beta")]
