@@ -41,6 +41,31 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
+        public void NodeWithoutPropertyNodesShowsAnEmptyGridAndNoBox()
+        {
+            using (Embedded host = new Embedded(new ShapedAdapter(a => a.Child.PropertyNodes.Clear()), null, true))
+            {
+                Form box = null;
+                EventHandler idle = null;
+                idle = delegate
+                {
+                    box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != host.Form && f.Visible);
+                    if (box != null)
+                    {
+                        Application.Idle -= idle;
+                        box.Close();
+                    }
+                };
+                Application.Idle += idle;
+                Tree(host).SelectedNode = Tree(host).Nodes[0].Nodes[0];
+                Application.Idle -= idle;
+                host.Form.Activate();
+                Assert.Null(box);
+                Assert.Null(host.Grid.FirstProperty.Property);
+            }
+        }
+
+        [Fact]
         public void TreeNodesTakeTheItemsLookAndKeepTheirExpandState()
         {
             TreeNodeItem shown = new TreeNodeItem("A") { ForeColor = Color.Red, BackColor = Color.Yellow, Font = new Font(FontFamily.GenericSansSerif, 9f, FontStyle.Bold), ImageIndex = 1, Description = "tip", Expanded = false };
@@ -187,7 +212,7 @@ namespace PropertyConfiguration.Tests
             RecordingHelp help = new RecordingHelp();
             using (Embedded host = new Embedded(new ShapedAdapter(a => a.RootNode.HelpId = 7, pressure), help))
             {
-                Control pressed = onGrid ? (Control)host.Grid : Tree(host);
+                Control pressed = onGrid ? host.Grid.InPlaceControl : Tree(host);
                 typeof(Control).GetMethod("OnHelpRequested", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pressed, new object[] { new HelpEventArgs(Point.Empty) });
                 Assert.Equal(topic, help.Id);
                 help.Id = -1;
@@ -223,6 +248,13 @@ namespace PropertyConfiguration.Tests
                 Assert.Equal(expected, result);
                 Assert.Equal(PropertyConfiguratorSettings.editorTabbedBrowsing ? Grid.PropertyGrid.NavigationKeyModes.TabNavigationOnly : Grid.PropertyGrid.NavigationKeyModes.Default, mode);
             }
+        }
+
+        [Fact]
+        public void WithTabbedBrowsingTabGoesFromRowToRowAndLeavesTheGridPastTheLast()
+        {
+            string shown = InfrastructureTests.InFreshDomain(config => InfrastructureTests.Set(config, "EditorTabbedBrowsing", "true"), probe => probe.TabThroughRows());
+            Assert.Equal("Beta True Beta False", shown);
         }
 
         [Fact]
@@ -321,6 +353,28 @@ namespace PropertyConfiguration.Tests
                 value.DoDefaultAction();
                 Assert.Equal("dsPropInPlaceEdit", host.Grid.InPlaceControl.AccessibleName);
                 Assert.Equal("Name", row.Navigate(AccessibleNavigation.Next).Name);
+            }
+        }
+
+        [Fact]
+        public void AccessibleEditOnAnUnselectedRowSelectsItAndTypedDigitsReachItsUpDown()
+        {
+            PropertyValue count = new PropertyValue("Count", 5) { PropertyControl = new PropertyUpDownCtrl() };
+            using (Embedded host = new Embedded(new TestAdapter(new PropertyValue("Name", "pump"), count)))
+            {
+                AccessibleObject table = host.Grid.AccessibilityObject.GetChild(1);
+                table.GetChildCount();
+                table.GetChild(2).GetChild(1).DoDefaultAction();
+                Assert.True(host.Row(count).Property.Selected);
+                // A typed digit goes to the focused control (key input does not reach windows under Xvfb).
+                Control focused = host.Form;
+                while (!focused.Focused)
+                {
+                    focused = focused.Controls.Cast<Control>().First(c => c.ContainsFocus);
+                }
+                Message digit = Message.Create(focused.Handle, 0x0102, (IntPtr)'7', IntPtr.Zero);
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(focused, new object[] { digit });
+                Assert.Equal("7", host.Grid.InPlaceControl.Controls.OfType<TextBox>().Single().Text);
             }
         }
 
