@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using torneTec.Common.MessageHandler;
 using torneTec.Common.PropertyConfiguration;
 using torneTec.Common.PropertyConfiguration.Adapter;
 using torneTec.Common.PropertyConfiguration.Controls;
@@ -41,27 +42,13 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void NodeWithoutPropertyNodesShowsAnEmptyGridAndNoBox()
+        public void NodeWithoutPropertyNodesShowsAnEmptyGridAndOnlyANotice()
         {
-            using (Embedded host = new Embedded(new ShapedAdapter(a => a.Child.PropertyNodes.Clear()), null, true))
+            using (Embedded host = new Embedded(new ShapedAdapter(a => a.Child.PropertyNodes.Clear())))
             {
-                Form box = null;
-                EventHandler idle = null;
-                idle = delegate
-                {
-                    box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != host.Form && f.Visible);
-                    if (box != null)
-                    {
-                        Application.Idle -= idle;
-                        box.Close();
-                    }
-                };
-                Application.Idle += idle;
                 Tree(host).SelectedNode = Tree(host).Nodes[0].Nodes[0];
-                Application.Idle -= idle;
-                host.Form.Activate();
-                Assert.Null(box);
                 Assert.Null(host.Grid.FirstProperty.Property);
+                Assert.Equal(DialogFormat.Details, host.Messages.Messages.Single(m => m.GetType().Name == "EmptyParameterList").DialogFormat);
             }
         }
 

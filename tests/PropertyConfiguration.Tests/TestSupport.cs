@@ -81,8 +81,7 @@ namespace PropertyConfiguration.Tests
     }
 
     /// <summary>
-    /// An embedded configurator in a shown form, as a caller hosts it; with <c>libraryWrapper</c> its
-    /// messages go to the library's own message wrapper, else to <see cref="Messages"/>.
+    /// An embedded configurator in a shown form, as a caller hosts it.
     /// </summary>
     internal sealed class Embedded : IDisposable
     {
@@ -91,10 +90,10 @@ namespace PropertyConfiguration.Tests
         public readonly PropertyConfiguratorNonModale Configurator;
         public readonly TestAdapter Adapter;
 
-        public Embedded(TestAdapter adapter, IHelpProvider help = null, bool libraryWrapper = false)
+        public Embedded(TestAdapter adapter, IHelpProvider help = null)
         {
             Adapter = adapter;
-            Configurator = new PropertyConfiguratorNonModale(help, adapter, libraryWrapper ? null : Messages, null);
+            Configurator = new PropertyConfiguratorNonModale(help, adapter, Messages, null);
             Configurator.UserControl.Dock = DockStyle.Fill;
             Form.Controls.Add(Configurator.UserControl);
             Form.Show();
