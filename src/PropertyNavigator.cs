@@ -172,10 +172,13 @@ namespace torneTec.Common.PropertyConfiguration
     internal void InitialExpand()
     {
       // The flag must be reset after ExpandAll. Otherwise every later user expand would be
-      // cancelled for items that are not yet marked Expanded.
+      // cancelled for items that are not yet marked Expanded. The selected node is kept, since
+      // Mono's ExpandAll selects the last root node once a scrollbar appears.
+      TreeNode selected = this.SelectedNode;
       this.initialExpanding = true;
       this.ExpandAll();
       this.initialExpanding = false;
+      this.SelectedNode = selected;
     }
 
     /// <summary>

@@ -147,6 +147,23 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
+        public void EmbeddedControlOpensOnTheSelectedNodeOfATreeThatScrolls()
+        {
+            ShapedAdapter adapter = new ShapedAdapter(a =>
+            {
+                for (int i = 2; i <= 40; i++)
+                {
+                    a.RootNode.TreeNodeItems.Add(new TreeNodeItem("Section" + i) { Parent = a.RootNode });
+                }
+                a.SelectedNode = a.RootNode.TreeNodeItems.ElementAt(29);
+            });
+            using (Embedded host = new Embedded(adapter))
+            {
+                Assert.Equal("Section30", NavigationTests.Tree(host).SelectedNode.Text);
+            }
+        }
+
+        [Fact]
         public void EmbeddedConfiguratorsShareOneAdapterThroughTheIterator()
         {
             ModelAdapter adapter = new ModelAdapter();
