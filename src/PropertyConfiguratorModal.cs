@@ -20,6 +20,7 @@ namespace torneTec.Common.PropertyConfiguration
         private PropertyConfiguratorDialogForm configuratorDialogForm;
         private Size dialogSize;
         private Point dialogLocation;
+        private bool locationSaved;
         private FormWindowState windowState;
         private PropertyConfiguratorDialogButtons buttonsMode;
         private bool gripperHidden;
@@ -114,6 +115,8 @@ namespace torneTec.Common.PropertyConfiguration
             this.configuratorDialogForm.PropuserControl = this.ConfiguratorUserControl;
             this.configuratorDialogForm.Size = this.dialogSize;
             this.configuratorDialogForm.Location = this.dialogLocation;
+            if (this.locationSaved)
+                this.configuratorDialogForm.StartPosition = FormStartPosition.Manual;
             this.configuratorDialogForm.WindowState = this.windowState;
             this.configuratorDialogForm.GripperHidden = this.gripperHidden;
             // Size, location and window state applied above come from the previous close (or
@@ -180,6 +183,7 @@ namespace torneTec.Common.PropertyConfiguration
             // save dialog size before closing
             this.dialogSize = this.configuratorDialogForm.Size;
             this.dialogLocation = this.configuratorDialogForm.Location;
+            this.locationSaved = true;
             this.gripperHidden = this.configuratorDialogForm.GripperHidden;
             this.buttonsMode = this.ConfiguratorUserControl.DialogButtonsMode;
             this.windowState = this.configuratorDialogForm.WindowState;

@@ -243,7 +243,7 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void DialogStartsWithTheConfigFilesSizeAndKeepsItsSizeBetweenShows()
+        public void DialogStartsWithTheConfigFilesSizeAndKeepsItsSizeAndPlaceBetweenShows()
         {
             RecordingWrapper messages = new RecordingWrapper();
             using (PropertyConfiguratorModal configurator = Modal(new TestAdapter(), messages))
@@ -262,7 +262,7 @@ namespace PropertyConfiguration.Tests
                 });
                 Assert.DoesNotContain("ConfigFileNotFound", messages.Names);
                 Assert.Equal(new Size(700, 500), first.Size);
-                Assert.Equal(new Size(640, 420), second.Size);
+                Assert.Equal(new Rectangle(30, 40, 640, 420), second);
             }
         }
 
