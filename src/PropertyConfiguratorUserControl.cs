@@ -428,6 +428,7 @@ namespace torneTec.Common.PropertyConfiguration
             set
             {
                 this.useLabelColor = value;
+                this.propertyEditor.LabelForeColor = value ? this.propertyLabelForeColor : Color.Empty;
             }
         }
 
@@ -441,6 +442,7 @@ namespace torneTec.Common.PropertyConfiguration
             set
             {
                 this.propertyLabelForeColor = value;
+                this.propertyEditor.LabelForeColor = this.useLabelColor ? value : Color.Empty;
             }
         }
 

@@ -110,6 +110,8 @@ namespace VisualHint.SmartPropertyGrid
         public Color HighlightedTextColor { get; set; }
         public Color ReadOnlyForeColor { get; set; }
         public Color DisabledForeColor { get; set; }
+        /// <summary>Label colour of rows without a ForeColor of their own; Color.Empty uses ForeColor.</summary>
+        public Color LabelForeColor { get; set; }
 
         /// <summary>Width of the margin column and of one indent level.</summary>
         public int LeftColumnWidth
@@ -505,7 +507,7 @@ namespace VisualHint.SmartPropertyGrid
             bool category = IsCategory(row);
             int x0 = row.DisplayDepth * leftColumnWidth, labelX = LabelIndent(row), split = LabelColumnWidth, lineHeight = BasicPropertyHeight;
             Color lineColor = SystemColors.Control;
-            Color labelFore = row.Selected ? HighlightedTextColor : !row.Enabled ? DisabledForeColor : row.ForeColor.IsEmpty ? ForeColor : row.ForeColor;
+            Color labelFore = row.Selected ? HighlightedTextColor : !row.Enabled ? DisabledForeColor : !row.ForeColor.IsEmpty ? row.ForeColor : LabelForeColor.IsEmpty ? ForeColor : LabelForeColor;
             Color labelBack = row.Selected ? (ContainsFocus ? SelectedBackColor : SelectedNotFocusedBackColor) : row.BackColor;
             Font font = row.Font ?? Font;
             using (SolidBrush margin = new SolidBrush(category && !row.BackColor.IsEmpty ? row.BackColor : lineColor))

@@ -165,11 +165,12 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void EmbeddedControlTakesItsLayoutFromTheConfigFile()
+        public void EmbeddedControlTakesItsLayoutAndLabelColourFromTheConfigFile()
         {
-            Func<string, string> flip = text => Set(Set(Set(Set(Set(text, "DisplayNavigatorNonModal", "false"), "DisplayPPGToolbarNonModal", "true"),
-                "DisplayPPGDescriptionNonModal", "false"), "SplitterVerticalNonModal", "false"), "DisplayButtonsNonModal", "true");
-            Assert.Equal("False True False Horizontal True", InFreshDomain(flip, probe => probe.EmbeddedLayout()));
+            Func<string, string> flip = text => Set(Set(Set(Set(Set(Set(Set(text, "DisplayNavigatorNonModal", "false"), "DisplayPPGToolbarNonModal", "true"),
+                "DisplayPPGDescriptionNonModal", "false"), "SplitterVerticalNonModal", "false"), "DisplayButtonsNonModal", "true"),
+                "GridPropertyLabelColor", "Red"), "GridUseOwnPropertyLabelColor", "true");
+            Assert.Equal("False True False Horizontal True True", InFreshDomain(flip, probe => probe.EmbeddedLayout()));
         }
 
         [Fact]
@@ -251,12 +252,16 @@ namespace PropertyConfiguration.Tests
             }
         }
 
+        /// <summary>The embedded control's layout, and whether a row's label is drawn in red.</summary>
         public string EmbeddedLayout()
         {
-            using (PropertyConfiguratorNonModale configurator = new PropertyConfiguratorNonModale(null, new TestAdapter(), new RecordingWrapper(), null))
+            using (Embedded host = new Embedded(new TestAdapter(new PropertyValue("Name", "pump"))))
+            using (Bitmap rows = new Bitmap(host.Grid.InternalGrid.Width, host.Grid.InternalGrid.Height))
             {
-                PropertyConfiguratorUserControl control = configurator.ConfiguratorUserControl;
-                return string.Join(" ", control.ShowTree, control.ShowToolbar, control.ShowDescription, control.SplitterOrientation, control.DialogButtonsMode == PropertyConfiguratorDialogButtons.ShowAllButtons);
+                PropertyConfiguratorUserControl control = host.Configurator.ConfiguratorUserControl;
+                host.Grid.InternalGrid.DrawToBitmap(rows, new Rectangle(Point.Empty, rows.Size));
+                bool red = Enumerable.Range(0, rows.Width * rows.Height).Select(i => rows.GetPixel(i % rows.Width, i / rows.Width)).Any(c => c.R > 200 && c.G < 60 && c.B < 60);
+                return string.Join(" ", control.ShowTree, control.ShowToolbar, control.ShowDescription, control.SplitterOrientation, control.DialogButtonsMode == PropertyConfiguratorDialogButtons.ShowAllButtons, red);
             }
         }
 
