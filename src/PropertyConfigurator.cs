@@ -1889,7 +1889,8 @@ namespace torneTec.Common.PropertyConfiguration
 				{
 					try
 					{
-						if ( DataSourceAdapter != null )
+						// A caller's adapter is left alive; other configurators may share it.
+						if ( DataSourceAdapter != null && !hasUserProvidedAdapter )
 						{
 							DataSourceAdapter.Dispose();
 							DataSourceAdapter = null;

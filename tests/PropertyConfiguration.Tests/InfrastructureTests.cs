@@ -50,14 +50,21 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void DisposeReleasesControlAndAdapter()
+        public void DisposeReleasesControlAndTheAdapterItFoundButNotTheCallers()
         {
             ModelAdapter adapter = new ModelAdapter();
             Embedded host = new Embedded(adapter);
             host.Configurator.Dispose();
             Assert.True(host.Configurator.UserControl.IsDisposed);
-            Assert.Equal(1, adapter.Disposals);
+            Assert.Equal(0, adapter.Disposals);
             host.Form.Dispose();
+            using (Embedded found = new Embedded(null))
+            {
+                found.Configurator.SetSelectedObject(new Model(), null);
+                found.Configurator.Dispose();
+                Assert.NotSame(adapter, ModelAdapter.Last);
+                Assert.Equal(1, ModelAdapter.Last.Disposals);
+            }
         }
 
         [Fact]
