@@ -387,6 +387,14 @@ namespace torneTec.Common.PropertyConfiguration
       else if (ctrl is PropInPlaceDateTime)
       {
         ctrl.RealtimeChange = false;
+
+        IPropertyValue propValue = e.PropertyEnum.Property.Tag as IPropertyValue;
+        PropertyDateTimeCtrl dateCtrl = propValue.PropertyControl as PropertyDateTimeCtrl;
+
+        if (dateCtrl != null)
+        {
+          ((PropInPlaceDateTime)ctrl).ShowUpDown = dateCtrl.ShowUpDown;
+        }
       }
       else if (ctrl is PropInPlaceRadioButton)
       {

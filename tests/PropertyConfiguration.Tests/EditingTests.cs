@@ -198,12 +198,13 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void DatePickedAndEnteredSetsTheValue()
+        public void DatePickedAndEnteredInTheUpDownPickerSetsTheValue()
         {
-            PropertyValue when = new PropertyValue("When", new DateTime(2020, 1, 1)) { PropertyControl = new PropertyDateTimeCtrl(false) };
+            PropertyValue when = new PropertyValue("When", new DateTime(2020, 1, 1)) { PropertyControl = new PropertyDateTimeCtrl(true) };
             using (Embedded host = new Embedded(new TestAdapter(when)))
             {
                 DateTimePicker picker = (DateTimePicker)Select(host, when);
+                Assert.True(picker.ShowUpDown);
                 picker.Value = new DateTime(2021, 6, 15);
                 Press(picker, Keys.Return);
                 Assert.Equal(new DateTime(2021, 6, 15), when.Value);
