@@ -16,15 +16,15 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         {
             propChangeVal = new PropertyValueChangeValidator(propEnum, changeValidator);
             int i32;
-            // A minimum of 0 that is closed on the left makes every length acceptable at the
-            // minimum, so only the maximum is left to check.
+            // A minimum of 0 in a range closed at both ends makes every length up to the maximum
+            // acceptable, so only the maximum is left to check.
             if (int.TryParse(range.Min.ToString(), out i32))
             {
                 if (i32 == 0)
                 {
-                    // maxOnly is set only for a closed zero minimum. With it set, Check skips the
-                    // length test entirely and assumes the editor enforces the maximum.
-                    maxOnly = (range.Boundary & RangeBoundaries.LeftOpen) != RangeBoundaries.LeftOpen;
+                    // maxOnly is set only for a zero minimum of a range closed at both ends. With it
+                    // set, Check skips the length test entirely and the editor enforces the maximum.
+                    maxOnly = range.Boundary == RangeBoundaries.Default;
                 }
             }
         }

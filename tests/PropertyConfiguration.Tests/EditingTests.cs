@@ -71,9 +71,10 @@ namespace PropertyConfiguration.Tests
         [InlineData(5, RangeBoundaries.LeftOpen | RangeBoundaries.RightOpen, "10", "ValidationErrorMinMaxLefRightOpen", "10 Count 1 10")]
         [InlineData(5, RangeBoundaries.Default, "five", "InvalidParameterType", "Count five Int32")]
         [InlineData("pump", RangeBoundaries.Default, "valves", "ValidationErrorTextLength", "Count 1")]
-        public void RefusedValuesKeepTheOldValueAndGiveTheirMessage(object old, RangeBoundaries boundary, string typed, string message, string parameters)
+        [InlineData("pump", RangeBoundaries.RightOpen, "abcd", "ValidationErrorTextLength", "Count 0", 0)]
+        public void RefusedValuesKeepTheOldValueAndGiveTheirMessage(object old, RangeBoundaries boundary, string typed, string message, string parameters, int min = 1)
         {
-            PropertyValue count = new PropertyValue("Count", old) { Range = new PropertyValueRange<int>(1, old is string ? 4 : 10, 1, boundary) };
+            PropertyValue count = new PropertyValue("Count", old) { Range = new PropertyValueRange<int>(min, old is string ? 4 : 10, 1, boundary) };
             using (Embedded host = new Embedded(new TestAdapter(count)))
             {
                 Type(Select(host, count), typed);
