@@ -38,8 +38,10 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
         /// <param name="index">index of child</param>
         public override AccessibleObject GetChild(int index)
         {
-            // Only indexes filled by the last TotalCount are valid; anything outside 0..Count-1
+            // A row not held yet rebuilds the index first; anything outside 0..Count-1 then
             // returns null, which ends navigation at the first and last row.
+            if (index >= propEnums.Count)
+                TotalCount();
             if ((index >= 0) && ((index < propEnums.Count)))
                 return new NodeAccessibleObject(this, propEnums[index]);
             return null;
@@ -170,8 +172,10 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
 
         internal int GetPropertyIndex(PropertyEnumerator pEnum)
         {
-            // Throws if the enumerator was not indexed by the last TotalCount, so GetChildCount
-            // must run before any child asks for its ChildId.
+            // An enumerator not indexed yet rebuilds the index first, so no GetChildCount is needed
+            // before a child asks for its ChildId.
+            if (!propEnums.ContainsValue(pEnum))
+                TotalCount();
             return propEnums[pEnum];
         }
 

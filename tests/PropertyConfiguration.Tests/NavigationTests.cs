@@ -338,9 +338,13 @@ namespace PropertyConfiguration.Tests
         {
             using (Embedded host = new Embedded(new TestAdapter(new PropertyValue("Alpha", 1), new PropertyValue("Beta", 2))))
             {
+                // A fresh table: rows start from its selected row, which another table selects.
                 AccessibleObject table = host.Grid.AccessibilityObject.GetChild(1);
-                table.GetChildCount();
-                AccessibleObject start = cell < 0 ? table.GetChild(row) : table.GetChild(row).GetChild(cell);
+                if (cell < 0)
+                {
+                    host.Grid.AccessibilityObject.GetChild(1).GetChild(row).Select(AccessibleSelection.TakeSelection);
+                }
+                AccessibleObject start = cell < 0 ? table.GetSelected() : table.GetChild(row).GetChild(cell);
                 AccessibleObject end = start.Navigate(direction);
                 Assert.Equal(reached, end == null ? null : end.Name);
             }
