@@ -148,6 +148,23 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
+        public void EmbeddedControlOpensOnTheSelectedNodeOfATreeThatScrolls()
+        {
+            ShapedAdapter adapter = new ShapedAdapter(a =>
+            {
+                for (int i = 2; i <= 40; i++)
+                {
+                    a.RootNode.TreeNodeItems.Add(new TreeNodeItem("Section" + i) { Parent = a.RootNode });
+                }
+                a.SelectedNode = a.RootNode.TreeNodeItems.ElementAt(29);
+            });
+            using (Embedded host = new Embedded(adapter))
+            {
+                Assert.Equal("Section30", NavigationTests.Tree(host).SelectedNode.Text);
+            }
+        }
+
+        [Fact]
         public void EmbeddedConfiguratorsShareOneAdapterThroughTheIterator()
         {
             ModelAdapter adapter = new ModelAdapter();
@@ -227,7 +244,7 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void DialogStartsWithTheConfigFilesSizeAndKeepsItsSizeBetweenShows()
+        public void DialogStartsWithTheConfigFilesSizeAndKeepsItsSizeAndPlaceBetweenShows()
         {
             RecordingWrapper messages = new RecordingWrapper();
             using (PropertyConfiguratorModal configurator = Modal(new TestAdapter(), messages))
@@ -246,7 +263,7 @@ namespace PropertyConfiguration.Tests
                 });
                 Assert.DoesNotContain("ConfigFileNotFound", messages.Names);
                 Assert.Equal(new Size(700, 500), first.Size);
-                Assert.Equal(new Size(640, 420), second.Size);
+                Assert.Equal(new Rectangle(30, 40, 640, 420), second);
             }
         }
 
