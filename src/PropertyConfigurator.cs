@@ -585,7 +585,7 @@ namespace torneTec.Common.PropertyConfiguration
             m_LockedOperations.Reset();
             m_LockedOperations.LockState = false;
             // A new session starts clean: the dirty flag of an earlier dialog is not carried over.
-            Dirty = false;
+            SetConfigurationDirty(false);
         }
 
         /// <summary>
