@@ -1018,7 +1018,7 @@ namespace torneTec.Common.PropertyConfiguration
 					{
 						foreach( ITreeNodeItem virtualNode in item.TreeNodeItems )
 						{
-							BuildTree( virtualNode, selectedNodeItem,refreshTree,item.Visible );
+							BuildTree( virtualNode, selectedNodeItem,refreshTree,parentVisible && item.Visible );
 						}
 					}
 					else
@@ -1033,8 +1033,8 @@ namespace torneTec.Common.PropertyConfiguration
 						{
 							TreeNode rootNode = InitializeNode( item,parentVisible );
 							// A hidden item yields a null node. Its children are still visited,
-							// but they get no node either, because item.Visible is passed on as
-							// parentVisible.
+							// but they get no node either, nor do theirs, because parentVisible
+							// passes on whether every ancestor is visible.
 							if( rootNode != null )
 							{
 								navigator.Nodes.Add( rootNode );
@@ -1043,7 +1043,7 @@ namespace torneTec.Common.PropertyConfiguration
 							// InitializeModel for all children
 							foreach( ITreeNodeItem child in item.TreeNodeItems )
 							{
-								CreateTree( rootNode, child, selectedNodeItem,refreshTree,item.Visible );
+								CreateTree( rootNode, child, selectedNodeItem,refreshTree,parentVisible && item.Visible );
 							}
 							
 							// Registers the selected node in the TreeView to keep the selected node in the tree that's identical to the model.
@@ -1057,6 +1057,7 @@ namespace torneTec.Common.PropertyConfiguration
 			}
 			catch( Exception )
 			{
+				MessageWrapper.Submit(new UnexpectedConfigurationError());
 			}
 		}
 		/// <summary>
@@ -1077,7 +1078,7 @@ namespace torneTec.Common.PropertyConfiguration
 
 			foreach( ITreeNodeItem child in item.TreeNodeItems )
 			{
-				CreateTree( initializedNode, child, selectedNodeItem,resetModified, item.Visible );
+				CreateTree( initializedNode, child, selectedNodeItem,resetModified, parentVisible && item.Visible );
 			}
 
             // Children are reset before the item itself, which is the reverse of BuildTree.
@@ -1704,9 +1705,15 @@ namespace torneTec.Common.PropertyConfiguration
                 // this occurs when the value of a property item is updated from within the plugin, which would then call the Update method for the updated property items. Lock
                 // the state to prevent recursion.
                 m_LockedOperations.LockState = true;
-				PropertyValueChanged(configuratorCallback, ised);
-                // release update lock
-                m_LockedOperations.LockState = false;
+                try
+                {
+                    PropertyValueChanged(configuratorCallback, ised);
+                }
+                finally
+                {
+                    // release update lock, also when a handler throws
+                    m_LockedOperations.LockState = false;
+                }
             }
 		}
 		
