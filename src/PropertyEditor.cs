@@ -218,7 +218,7 @@ namespace torneTec.Common.PropertyConfiguration
     {
       PropertyValue propertyValue = e.PropertyEnum.Property.Value;
       if (propertyValue.Validator is PropertyValueChangeValidator)
-        propertyValue = null;
+        propertyValue.Validator = null;
       base.OnEndCommitChanges(e);
     }
     #endregion
@@ -530,9 +530,13 @@ namespace torneTec.Common.PropertyConfiguration
     internal void DialogReadOnlyStatusChanged(object sender, DialogReadOnlyStatusChangedEventArgs e)
     {
       // Disabling the selected property first lets its in-place editor close before the whole grid
-      // is disabled.
-      if (e.ReadOnly && SelectedPropertyEnumerator != null)
-        EnableProperty(SelectedPropertyEnumerator, !e.ReadOnly);
+      // is disabled; it is enabled again with the grid, unless its item is disabled.
+      if (SelectedPropertyEnumerator != null)
+      {
+        IPropertyItem item = SelectedPropertyEnumerator.Property == null ? null : SelectedPropertyEnumerator.Property.Tag as IPropertyItem;
+        if (e.ReadOnly || (item != null && item.Enabled))
+          EnableProperty(SelectedPropertyEnumerator, !e.ReadOnly);
+      }
 
       Enabled = !e.ReadOnly;
     }
