@@ -164,12 +164,12 @@ namespace torneTec.Common.PropertyConfiguration
     {
       get
       {
-        // Wrap set to true maps to HorizontalStackWithOverflow and false to Flow.
-        return LayoutStyle == ToolStripLayoutStyle.HorizontalStackWithOverflow;
+        // Wrap set to true maps to Flow and false to HorizontalStackWithOverflow.
+        return LayoutStyle == ToolStripLayoutStyle.Flow;
       }
       set
       {
-        LayoutStyle = value ? ToolStripLayoutStyle.HorizontalStackWithOverflow : ToolStripLayoutStyle.Flow;
+        LayoutStyle = value ? ToolStripLayoutStyle.Flow : ToolStripLayoutStyle.HorizontalStackWithOverflow;
       }
     }
 

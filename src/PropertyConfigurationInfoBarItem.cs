@@ -67,15 +67,14 @@ namespace torneTec.Common.PropertyConfiguration
         {
             add
             {
-                // The status label event is hooked only when the first handler arrives. This count
-                // is read outside the lock.
-                if (visbileHandler.Count == 0)
-                {
-                    statusLabel.VisibleChanged += statusLabel_VisibleChanged;
-                }
-
                 lock (visbileHandler)
                 {
+                    // The status label event is hooked only when the first handler arrives.
+                    if (visbileHandler.Count == 0)
+                    {
+                        statusLabel.VisibleChanged += statusLabel_VisibleChanged;
+                    }
+
                     // Indexer assignment rather than Add, so adding a duplicate handler does not
                     // throw.
                     visbileHandler[value] = true;
@@ -89,12 +88,12 @@ namespace torneTec.Common.PropertyConfiguration
                     {
                         visbileHandler.Remove(value);
                     }
-                }
 
-                // The status label event is unhooked once the last handler has gone.
-                if (visbileHandler.Count == 0)
-                {
-                    statusLabel.VisibleChanged -= statusLabel_VisibleChanged;
+                    // The status label event is unhooked once the last handler has gone.
+                    if (visbileHandler.Count == 0)
+                    {
+                        statusLabel.VisibleChanged -= statusLabel_VisibleChanged;
+                    }
                 }
             }
         }
@@ -287,10 +286,9 @@ namespace torneTec.Common.PropertyConfiguration
         {
             lock (visbileHandler)
             {
-                // Handlers run while the lock is held. A handler that adds or removes a handler
-                // changes the dictionary during the loop and makes the enumeration throw. That
-                // exception is not caught by the try inside the loop.
-                foreach (EventHandler<EventArgs> key in visbileHandler.Keys)
+                // Handlers run while the lock is held, over a copy of the keys, so a handler may
+                // add or remove a handler.
+                foreach (EventHandler<EventArgs> key in new List<EventHandler<EventArgs>>(visbileHandler.Keys))
                 {
                     // A handler that throws is ignored, so the handlers after it are still called.
                     try //not all handler are inwoked so that one excepetion doesn't affect all handles a try catch is used

@@ -162,10 +162,10 @@ namespace torneTec.Common.PropertyConfiguration
             this.m_StripPropertyStatus.Dock = DockStyle.Top;
             this.m_StripPropertyStatus.Parent = this.m_SplitterDocumentArea.Panel1;
             // The visibility and overflow behavior of the status strip come from shared settings.
-            // Wrap follows the same overflow flag.
+            // The items wrap when they do not overflow.
             this.m_StripPropertyStatus.VisibleMode = PropertyConfiguratorSettings.infoBarVisibleMode;
             this.m_StripPropertyStatus.CanOverflow = PropertyConfiguratorSettings.infoBarOverflow;
-            this.m_StripPropertyStatus.Wrap = PropertyConfiguratorSettings.infoBarOverflow;
+            this.m_StripPropertyStatus.Wrap = !PropertyConfiguratorSettings.infoBarOverflow;
             this.m_StripPropertyStatus.AutoSize = false;
             
             // 
