@@ -180,12 +180,17 @@ namespace torneTec.Common.PropertyConfiguration
           // Ensure that first element is visible
           this.grid.EnsureVisible(this.grid.FirstDisplayedProperty);
 
-          // EndUpdate and ResumeLayout sit inside the try, so an exception during population
-          // leaves the grid suspended; only populateInProgress is reset.
+          // An exception during population ends the update and the layout in the catch below.
           this.grid.EndUpdate();
           this.grid.ResumeLayout();
           this.grid.Refresh();
         }
+      }
+      catch
+      {
+        this.grid.EndUpdate();
+        this.grid.ResumeLayout();
+        throw;
       }
       finally
       {
@@ -487,7 +492,7 @@ namespace torneTec.Common.PropertyConfiguration
     private void CreateValidator(IPropertyValue propertyValue, PropertyEnumerator propertyEnum)
     {
       // Without a range, no validator is assigned; on a Range update the previous validator is
-      // then left in place.
+      // then removed.
       var range = propertyValue.Range;
 
       // Check if property is constrained to a value
@@ -549,6 +554,10 @@ namespace torneTec.Common.PropertyConfiguration
         }            
 
         propertyEnum.Property.Value.Validator = validator;
+      }
+      else
+      {
+        propertyEnum.Property.Value.Validator = null;
       }
     }
 

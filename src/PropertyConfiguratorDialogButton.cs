@@ -19,7 +19,7 @@ namespace torneTec.Common.PropertyConfiguration
             Padding p = this.Padding;
             p.Left += 5;
             p.Right += 5;
-            this.Margin = p;
+            this.Padding = p;
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
             UpdateStyles();
         }

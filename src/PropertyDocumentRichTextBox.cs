@@ -76,7 +76,7 @@ namespace torneTec.Common.PropertyConfiguration
       Text = headText;
       SelectAll();
       // Bolding the whole selection only affects the headline because it is the only text at this
-      // point; text appended later keeps the insertion font.
+      // point; SetInfoText sets text appended later back to the box's font.
       SelectionFont = m_HeaderFont;
       DeselectAll();
 
@@ -98,12 +98,17 @@ namespace torneTec.Common.PropertyConfiguration
         // including the headline.
         if (!_infText.StartsWith(@"{\rtf"))
         {
+          int infoStart = TextLength;
           // Header immer HEADER_TEXT_LINESPACE Leerzeilen anfügen
           for (int i = 0; i < HEADER_TEXT_LINESPACE+1; i++)
           {
             AppendText(Environment.NewLine);
           }
           AppendText(_infText);
+          // Appended text takes the headline's bold font from its last character.
+          Select(infoStart, TextLength - infoStart);
+          SelectionFont = Font;
+          DeselectAll();
         }
         else
         {

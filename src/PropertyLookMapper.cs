@@ -71,9 +71,8 @@ namespace torneTec.Common.PropertyConfiguration
                 case PropertyValueLook.LookTrackBar:
                     PropertyTrackBarCtrl trackBarCtrl = propertyCtrl as PropertyTrackBarCtrl;
                     PropertyProgressBarLook progresslook = null;
-                    // The control is assumed to be a PropertyTrackBarCtrl here; any other type
-                    // fails on this access.
-                    if (!String.IsNullOrEmpty(trackBarCtrl.FormatString))
+                    // Any other control type gets the look without a format string.
+                    if (trackBarCtrl != null && !String.IsNullOrEmpty(trackBarCtrl.FormatString))
                     {
                         progresslook = new PropertyProgressBarLook(true, trackBarCtrl.FormatString);
                     }

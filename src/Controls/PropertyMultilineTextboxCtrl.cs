@@ -20,7 +20,7 @@ namespace torneTec.Common.PropertyConfiguration.Controls
         /// Empty Contructor for fixed row count.
         /// </summary>
         public PropertyMultilineTextboxCtrl()
-            : this(false)
+            : this(true)
         {
         }
 
