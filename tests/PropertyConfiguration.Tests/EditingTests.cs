@@ -45,6 +45,20 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
+        public void AValueChangedHandlerThatThrowsLeavesTheTreeSelectable()
+        {
+            PropertyValue name = new PropertyValue("Name", "pump");
+            using (Embedded host = new Embedded(new TestAdapter(name)))
+            {
+                host.Adapter.Callback.PropertyValueChanged += (s, e) => { throw new InvalidOperationException(); };
+                Assert.ThrowsAny<Exception>(() => Type(Select(host, name), "valve"));
+                TreeView tree = host.Configurator.ConfiguratorUserControl.PropertyNavigatorCtrl;
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                Assert.NotNull(host.Row(host.Adapter.ChildValue));
+            }
+        }
+
+        [Fact]
         public void CallersValidationHookRefusesAValueAndIsToldOfIt()
         {
             PropertyValue name = new PropertyValue("Name", "pump");
@@ -127,6 +141,16 @@ namespace PropertyConfiguration.Tests
             }
         }
 
+        [Fact]
+        public void MultilineTextOfMoreThanFourRowsScrolls()
+        {
+            PropertyValue note = new PropertyValue("Note", "1\n2\n3\n4\n5\n6") { PropertyControl = new PropertyMultilineTextboxCtrl() };
+            using (Embedded host = new Embedded(new TestAdapter(note)))
+            {
+                Assert.Equal(ScrollBars.Vertical, ((TextBox)Select(host, note)).ScrollBars);
+            }
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -185,10 +209,12 @@ namespace PropertyConfiguration.Tests
             }
         }
 
-        [Fact]
-        public void TrackBarRunsOverTheRangeAndSetsTheValue()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TrackBarRunsOverTheRangeAndSetsTheValue(bool callersOwnControl)
         {
-            PropertyValue volume = new PropertyValue("Volume", 20) { PropertyControl = new PropertyTrackBarCtrl(), Range = new PropertyValueRange<int>(0, 50, 1) };
+            PropertyValue volume = new PropertyValue("Volume", 20) { PropertyControl = callersOwnControl ? (IPropertyCtrl)new OwnTrackBarCtrl() : new PropertyTrackBarCtrl(), Range = new PropertyValueRange<int>(0, 50, 1) };
             using (Embedded host = new Embedded(new TestAdapter(volume)))
             {
                 TrackBar bar = (TrackBar)Select(host, volume);
@@ -418,6 +444,13 @@ namespace PropertyConfiguration.Tests
                 Assert.Equal("1000", host.Row(speed).Property.Value.DisplayString);
                 Assert.Empty(host.Messages.Messages);
             }
+        }
+
+        /// <summary>A caller's own control with the track bar's look and feel.</summary>
+        private sealed class OwnTrackBarCtrl : IPropertyCtrl
+        {
+            public PropertyValueLook Look { get { return PropertyValueLook.LookTrackBar; } }
+            public PropertyValueFeel Feel { get { return PropertyValueFeel.FeelTrackbar; } }
         }
 
         private enum Level

@@ -285,9 +285,11 @@ namespace PropertyConfiguration.Tests
                     state = new[] { control.ButtonPanel.OKButton.Visible, control.ButtonPanel.ApplyButton.Visible, control.PropertyEditorCtrl.Enabled, menu.Visible };
                     cancel = control.ButtonPanel.CancelButton.Text;
                     menu.Close();
+                    configurator.PropertyConfiguratorDialogReadOnly = false;
+                    state[3] = control.PropertyEditorCtrl.SelectedPropertyEnumerator.Property.Enabled;
                     control.ButtonPanel.CancelButton.PerformClick();
                 });
-                Assert.Equal(new[] { false, false, false, false }, state);
+                Assert.Equal(new[] { false, false, false, true }, state);
                 Assert.Equal("&Close", cancel);
             }
         }

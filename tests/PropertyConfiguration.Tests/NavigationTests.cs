@@ -57,16 +57,22 @@ namespace PropertyConfiguration.Tests
         {
             TreeNodeItem shown = new TreeNodeItem("A") { ForeColor = Color.Red, BackColor = Color.Yellow, Font = new Font(FontFamily.GenericSansSerif, 9f, FontStyle.Bold), ImageIndex = 1, Description = "tip", Expanded = false };
             shown.TreeNodeItems.Add(new TreeNodeItem("A1") { Parent = shown });
+            TreeNodeItem hidden = new TreeNodeItem("Hidden") { Visible = false }, inHidden = new TreeNodeItem("H1");
+            hidden.TreeNodeItems.Add(inHidden);
+            inHidden.TreeNodeItems.Add(new TreeNodeItem("H2"));
+            TreeNodeItem broken = new TreeNodeItem("Broken");
+            broken.TreeNodeItems.Add(null);
             ShapedAdapter adapter = new ShapedAdapter(a =>
             {
                 VirtualTreeNodeItem top = new VirtualTreeNodeItem("top");
-                top.TreeNodeItems = new List<ITreeNodeItem> { a.RootNode, shown, new TreeNodeItem("Hidden") { Visible = false } };
+                top.TreeNodeItems = new List<ITreeNodeItem> { a.RootNode, hidden, shown, broken };
                 a.RootNode = top;
             });
             adapter.Images = Images(2);
             using (Embedded host = new Embedded(adapter))
             {
-                Assert.Equal(new[] { "Root", "A" }, Tree(host).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "Root", "A", "Broken" }, Tree(host).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Contains("UnexpectedConfigurationError", host.Messages.Names);
                 TreeNode node = Tree(host).Nodes[1];
                 Assert.Equal(new object[] { Color.Red, Color.Yellow, shown.Font, 1, "tip" }, new object[] { node.ForeColor, node.BackColor, node.NodeFont, node.ImageIndex, node.ToolTipText });
                 Assert.True(Tree(host).Nodes[0].IsExpanded);
@@ -168,7 +174,10 @@ namespace PropertyConfiguration.Tests
                 host.Adapter.Callback.PropertySelectionChanged += (s, e) => selected = e;
                 host.Grid.SelectProperty(host.Row(pressure));
                 Assert.Same(pressure, selected.PropertyItem);
-                Assert.Equal(shown, host.Configurator.ConfiguratorUserControl.DocuTextBox.Text.Replace("\r", "").Trim());
+                RichTextBox box = host.Configurator.ConfiguratorUserControl.DocuTextBox;
+                Assert.Equal(shown, box.Text.Replace("\r", "").Trim());
+                box.Select(box.Text.IndexOf("Pressure"), 1);
+                Assert.False(box.SelectionFont.Bold);
             }
         }
 
@@ -183,6 +192,15 @@ namespace PropertyConfiguration.Tests
                 Assert.True(bar.Visible);
                 Assert.Equal("Offline", bar.InfoBarItems.Single().Value);
                 Assert.True(host.Grid.Top > 0);
+                // A visibility handler may unsubscribe itself; the handlers after it still run.
+                PropertyConfigurationInfoBarItem item = bar.InfoBarItems.Single();
+                int seen = 0;
+                EventHandler<EventArgs> once = null;
+                once = (s, e) => item.VisibleChangedHandler -= once;
+                item.VisibleChangedHandler += once;
+                item.VisibleChangedHandler += (s, e) => seen++;
+                item.Visible = false;
+                Assert.Equal(1, seen);
                 bar.RemoveLastItem();
                 Assert.Equal(0, bar.Count);
                 Assert.False(bar.Visible);
