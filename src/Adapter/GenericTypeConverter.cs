@@ -23,7 +23,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         /// Initializes a new instance of the GenericTypeConverter<typeparamref name="T"/> class
         /// </summary>
         public GenericTypeConverter()
-            : this(NumberStyles.None)
+            : this(NumberStyles.Float)
         {
         }
 

@@ -75,6 +75,12 @@ namespace PropertyConfiguration.Tests
             }
         }
 
+        [Fact]
+        public void ConvertersWithoutStylesParseSignedDecimalText()
+        {
+            Assert.Equal(-2.5, new GenericTypeConverter<double>().ConvertFrom(null, English, "-2.5"));
+        }
+
         [Theory]
         [InlineData(3.14159, null, null, null, null, "3.14159")]
         [InlineData(3.14159, "F2", null, null, null, "3.14")]
