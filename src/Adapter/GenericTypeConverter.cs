@@ -43,11 +43,10 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         /// <param name="removeWhiteSpaces">Indicates whether white spaces shall be removed before validating</param>
         public GenericTypeConverter(NumberStyles styles, bool removeWhiteSpaces)
 		{
-            // Builds the by-reference type name (T followed by "&") so the lookup matches the out
-            // parameter of TryParse(string, NumberStyles, IFormatProvider, out T).
-            string t = typeof(T).FullName + "&";
+            // The by-reference type of T matches the out parameter of
+            // TryParse(string, NumberStyles, IFormatProvider, out T).
             Type[] parameterTypes = new Type[] {typeof(string),
-                typeof(NumberStyles), typeof(IFormatProvider), Type.GetType(t)};
+                typeof(NumberStyles), typeof(IFormatProvider), typeof(T).MakeByRefType()};
             // Stays null when T has no public static TryParse with that exact signature;
             // ConvertFrom then returns null for every input.
             parseMethod = typeof(T).GetMethod("TryParse",

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using System.Numerics;
 using System.Reflection;
 using System.Windows.Forms;
 using torneTec.Common.PropertyConfiguration;
@@ -76,9 +77,10 @@ namespace PropertyConfiguration.Tests
         }
 
         [Fact]
-        public void ConvertersWithoutStylesParseSignedDecimalText()
+        public void ConvertersWithoutStylesParseSignedDecimalTextOfAnyAssemblysType()
         {
             Assert.Equal(-2.5, new GenericTypeConverter<double>().ConvertFrom(null, English, "-2.5"));
+            Assert.Equal(new BigInteger(-12), new GenericTypeConverter<BigInteger>().ConvertFrom(null, English, "-12"));
         }
 
         [Theory]
