@@ -18,7 +18,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         public override bool Check(PropertyEnumerator propEnum, object value, bool modify)
         {
             Property p = propEnum.Property;
-            Type valueType = value.GetType();
+            Type valueType = value == null ? null : value.GetType();
             object checkVal = value;
             // When the type differs from the range's Max, the value is converted with the
             // property's own converter before checking. Any conversion failure counts as invalid.

@@ -356,6 +356,7 @@ namespace PropertyConfiguration.Tests
         [InlineData("grouped", RangeBoundaries.Default, 7, true)]
         [InlineData("grouped", RangeBoundaries.Default, "11", false)]
         [InlineData("grouped", RangeBoundaries.Default, "seven", false)]
+        [InlineData("grouped", RangeBoundaries.Default, null, false)]
         public void RangeValidatorsAcceptOnlyValuesInsideTheRange(string kind, RangeBoundaries boundary, object value, bool expected)
         {
             PropertyValue count = new PropertyValue("Count", 5);
