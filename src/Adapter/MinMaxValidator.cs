@@ -24,7 +24,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         #region Overrides of PropertyValidatorMinMax
 
         /// <summary>
-        /// Unlike PropertyValueRangeValidator, this one clamps the value: when modify is set, an
+        /// Like PropertyValueRangeValidator, this one clamps the value: when modify is set, an
         /// underflow is set to Min and an overflow to Max.
         /// </summary>
         public override bool Check(PropertyEnumerator propEnum, object value, bool modify)

@@ -15,8 +15,8 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         #region Overrides of PropertyValidatorBase
 
         /// <summary>
-        /// Out-of-range values are reported as invalid. When modify is set, the value itself is
-        /// written back unchanged, not clamped.
+        /// Out-of-range values are reported as invalid. When modify is set, an underflow is set to
+        /// Min and an overflow to Max.
         /// </summary>
         public override bool Check(PropertyEnumerator propEnum, object value, bool modify)
         {
@@ -26,7 +26,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
             {
                 if (modify)
                 {
-                    propEnum.Property.Value.SetValue(value);
+                    propEnum.Property.Value.SetValue(range.Min);
                 }
                 valid = false;
             }
@@ -34,7 +34,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
             {
                 if (modify)
                 {
-                    propEnum.Property.Value.SetValue(value);
+                    propEnum.Property.Value.SetValue(range.Max);
                 }
                 valid = false;
             }

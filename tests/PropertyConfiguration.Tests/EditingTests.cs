@@ -374,6 +374,20 @@ namespace PropertyConfiguration.Tests
         }
 
         [Theory]
+        [InlineData(0, 1)]
+        [InlineData(11, 10)]
+        public void RangeValidatorAskedToModifySetsAnOutOfRangeValueToTheBound(int value, int bound)
+        {
+            PropertyValue count = new PropertyValue("Count", 5);
+            using (Embedded host = new Embedded(new TestAdapter(count)))
+            {
+                Grid.PropertyEnumerator row = host.Row(count);
+                Assert.False(new PropertyValueRangeValidator(row, new PropertyValueRange<int>(1, 10, 1)).Check(row, value, true));
+                Assert.Equal(bound, count.Value);
+            }
+        }
+
+        [Theory]
         [InlineData(PropertyItemChangeStates.Value, ModificationType.Requested, "Count 7 modified True False 5,7 10 True")]
         [InlineData(PropertyItemChangeStates.Value, ModificationType.Dependend, "Count 7 modified True False 5,7 10 True")]
         [InlineData(PropertyItemChangeStates.Value, ModificationType.Triggered, "Count 7 plain True False 5,7 10 False")]
