@@ -187,11 +187,10 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
 		/// <returns>true if object is of the type of this converter</returns>
         public override bool IsValid(ITypeDescriptorContext context, object value)
         {
-            // The cast throws if the value is not a T. With a context, validity means the value
-            // lies in the attached range.
+            // With a context, validity means the value is a T and lies in the attached range.
             if (context != null)
             {
-                return CheckIsValid(context, (T)value) == 0;
+                return value is T && CheckIsValid(context, (T)value) == 0;
             }
 
             return base.IsValid(context, value);
