@@ -49,8 +49,8 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
             object res = converter.ConvertFrom(context, culture, value);
             if (res == null)
             {
-                // Calls GetType() on the item's value, which throws if that value is null.
-                throw new FormatException(string.Format("{0} is not a valid {1}; Property: {2}", value, propertyItem.Value.GetType().Name, propertyItem.Name));
+                // Names the type of the item's value; a null value leaves the type name empty.
+                throw new FormatException(string.Format("{0} is not a valid {1}; Property: {2}", value, propertyItem.Value == null ? null : propertyItem.Value.GetType().Name, propertyItem.Name));
             }
             return res;
         }
