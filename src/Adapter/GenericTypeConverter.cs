@@ -23,7 +23,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         /// Initializes a new instance of the GenericTypeConverter<typeparamref name="T"/> class
         /// </summary>
         public GenericTypeConverter()
-            : this(NumberStyles.None)
+            : this(NumberStyles.Float)
         {
         }
 
@@ -43,11 +43,10 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         /// <param name="removeWhiteSpaces">Indicates whether white spaces shall be removed before validating</param>
         public GenericTypeConverter(NumberStyles styles, bool removeWhiteSpaces)
 		{
-            // Builds the by-reference type name (T followed by "&") so the lookup matches the out
-            // parameter of TryParse(string, NumberStyles, IFormatProvider, out T).
-            string t = typeof(T).FullName + "&";
+            // The by-reference type of T matches the out parameter of
+            // TryParse(string, NumberStyles, IFormatProvider, out T).
             Type[] parameterTypes = new Type[] {typeof(string),
-                typeof(NumberStyles), typeof(IFormatProvider), Type.GetType(t)};
+                typeof(NumberStyles), typeof(IFormatProvider), typeof(T).MakeByRefType()};
             // Stays null when T has no public static TryParse with that exact signature;
             // ConvertFrom then returns null for every input.
             parseMethod = typeof(T).GetMethod("TryParse",
@@ -188,11 +187,10 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
 		/// <returns>true if object is of the type of this converter</returns>
         public override bool IsValid(ITypeDescriptorContext context, object value)
         {
-            // The cast throws if the value is not a T. With a context, validity means the value
-            // lies in the attached range.
+            // With a context, validity means the value is a T and lies in the attached range.
             if (context != null)
             {
-                return CheckIsValid(context, (T)value) == 0;
+                return value is T && CheckIsValid(context, (T)value) == 0;
             }
 
             return base.IsValid(context, value);

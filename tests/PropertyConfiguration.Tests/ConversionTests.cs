@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using System.Numerics;
 using System.Reflection;
 using System.Windows.Forms;
 using torneTec.Common.PropertyConfiguration;
@@ -73,6 +74,13 @@ namespace PropertyConfiguration.Tests
             {
                 Assert.Equal(Convert.ChangeType(expected, valueType), converter.ConvertFrom(null, English, text));
             }
+        }
+
+        [Fact]
+        public void ConvertersWithoutStylesParseSignedDecimalTextOfAnyAssemblysType()
+        {
+            Assert.Equal(-2.5, new GenericTypeConverter<double>().ConvertFrom(null, English, "-2.5"));
+            Assert.Equal(new BigInteger(-12), new GenericTypeConverter<BigInteger>().ConvertFrom(null, English, "-12"));
         }
 
         [Theory]

@@ -382,6 +382,7 @@ namespace PropertyConfiguration.Tests
         [InlineData("grouped", RangeBoundaries.Default, 7, true)]
         [InlineData("grouped", RangeBoundaries.Default, "11", false)]
         [InlineData("grouped", RangeBoundaries.Default, "seven", false)]
+        [InlineData("grouped", RangeBoundaries.Default, null, false)]
         public void RangeValidatorsAcceptOnlyValuesInsideTheRange(string kind, RangeBoundaries boundary, object value, bool expected)
         {
             PropertyValue count = new PropertyValue("Count", 5);
@@ -395,6 +396,20 @@ namespace PropertyConfiguration.Tests
                     : kind == "text" ? new PropertyValueTextRangeValidator(row, range, null)
                     : (Grid.PropertyValidatorBase)new PropertyValueGroupedRangeValidator(row, range);
                 Assert.Equal(expected, validator.Check(row, value, false));
+            }
+        }
+
+        [Theory]
+        [InlineData(0, 1)]
+        [InlineData(11, 10)]
+        public void RangeValidatorAskedToModifySetsAnOutOfRangeValueToTheBound(int value, int bound)
+        {
+            PropertyValue count = new PropertyValue("Count", 5);
+            using (Embedded host = new Embedded(new TestAdapter(count)))
+            {
+                Grid.PropertyEnumerator row = host.Row(count);
+                Assert.False(new PropertyValueRangeValidator(row, new PropertyValueRange<int>(1, 10, 1)).Check(row, value, true));
+                Assert.Equal(bound, count.Value);
             }
         }
 
