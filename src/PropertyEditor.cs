@@ -531,11 +531,12 @@ namespace torneTec.Common.PropertyConfiguration
     {
       // Disabling the selected property first lets its in-place editor close before the whole grid
       // is disabled; it is enabled again with the grid, unless its item is disabled.
-      if (SelectedPropertyEnumerator != null)
+      PropertyEnumerator selected = SelectedPropertyEnumerator;
+      if (selected != null)
       {
-        IPropertyItem item = SelectedPropertyEnumerator.Property == null ? null : SelectedPropertyEnumerator.Property.Tag as IPropertyItem;
+        IPropertyItem item = selected.Property == null ? null : selected.Property.Tag as IPropertyItem;
         if (e.ReadOnly || (item != null && item.Enabled))
-          EnableProperty(SelectedPropertyEnumerator, !e.ReadOnly);
+          EnableProperty(selected, !e.ReadOnly);
       }
 
       Enabled = !e.ReadOnly;
