@@ -16,9 +16,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         {
             // Module 201, submodule 11 and code 4 identify this message; shown with technical
             // details.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 4;
             this.DialogFormat = DialogFormat.MessageBoxAndTechnicalDetails;
         }

@@ -17,9 +17,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         {
             // All messages in this file share the module name and the numbers 201/11; only
             // MessageCode tells them apart, so each code must stay unique within that pair.
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 17;
             base.DialogFormat = DialogFormat.Ok;
             // Parameters are added in order, so paramName is the first argument and minValue the
@@ -46,9 +46,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         {
             // Code 18 takes the same four values as codes 19 and 20, but a different code selects
             // a different message text.
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 18;
             base.DialogFormat = DialogFormat.Ok;
             // Order here is name, min, max, value; the constructor with code 20 puts the value
@@ -75,9 +75,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         public ValidationErrorMinMaxRightOpen(object paramName, object minValue, object maxValue, object paramValue)
             : base(Severity.Error)
         {
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 19;
             base.DialogFormat = DialogFormat.Ok;
             base.AddParameter(paramName);
@@ -103,9 +103,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Error)
         {
             // Unlike codes 18 and 19, this message receives paramValue as its first parameter.
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 20;
             base.DialogFormat = DialogFormat.Ok;
             // Parameter order follows the constructor signature, which starts with paramValue, not
@@ -129,9 +129,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         public FailCreateAdapterInstance(object pluginTypeName)
             : base(Severity.Error)
         {
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 21;
             // Details format, unlike the Ok format used by the validation messages above.
             base.DialogFormat = DialogFormat.Details;
@@ -151,9 +151,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Error)
         {
             // No parameters are added, so the message text cannot refer to any argument.
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 22;
             base.DialogFormat = DialogFormat.Details;
         }
@@ -171,9 +171,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Information)
         {
             // The only message in this file with Information severity; the others are errors.
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 23;
             base.DialogFormat = DialogFormat.Details;
         }
@@ -190,9 +190,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         public AmbiguousAdapterPluginAttribute(string type)
             : base(Severity.Error)
         {
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 24;
             base.DialogFormat = DialogFormat.Details;
             base.AddParameter(type);
@@ -209,9 +209,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         public TypePluginAttributeError(string type)
             : base(Severity.Error)
         {
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 25;
             base.DialogFormat = DialogFormat.Details;
             base.AddParameter(type);
@@ -233,9 +233,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Error)
         {
             // Same text-length topic as code 17, but it carries a max length as a third parameter.
-            base.ModuleName = "Property Configuration";
-            base.MainModuleNumber = 201;
-            base.SubModuleNumber = 11;
+            base.ModuleName = PropertyConfigurator.ModuleName;
+            base.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            base.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             base.MessageCode = 26;
             base.DialogFormat = DialogFormat.Ok;
             base.AddParameter(paramName);

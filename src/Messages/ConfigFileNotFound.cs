@@ -15,9 +15,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Information)
         {
             // Code 15, severity Information; raised when config settings could not be read.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 15;
             this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
         }

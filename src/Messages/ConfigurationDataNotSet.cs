@@ -15,9 +15,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Error)
         {
             // Code 16 within module 201, submodule 11, at Error severity.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 16;
             this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
         }

@@ -19,9 +19,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         {
             // Code 3 with Info severity; the two parameters fill the text in the order exception
             // type, then message.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 3;
             this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
 

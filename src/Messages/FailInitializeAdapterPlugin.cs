@@ -15,9 +15,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Error)
         {
             // Code 9; the plugin type name is its only parameter.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 9;
             this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
             this.AddParameter(pluginTypeName);

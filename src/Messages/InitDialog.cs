@@ -15,9 +15,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Information)
         {
             // Code 5, Information severity, no parameters.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 5;
             this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
         }

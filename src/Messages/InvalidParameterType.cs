@@ -16,9 +16,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         {
             // Code 1; parameters are added in the order name, value, type, which the message text
             // depends on.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 1;
             this.DialogFormat = DialogFormat.MessageBox;
 

@@ -15,9 +15,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
             : base(Severity.Error)
         {
             // Code 8; parameter order is invalid type, parameter name, expected type.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 8;
             this.DialogFormat = DialogFormat.MessageTypeCodeAndMessage;
             this.AddParameter(invalidType);

@@ -16,9 +16,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
         {
             // Code 11; submitted when no adapter can handle the data source, shown as a message
             // box.
-            this.ModuleName = "Property Configuration";
-            this.MainModuleNumber = 201;
-            this.SubModuleNumber = 11;
+            this.ModuleName = PropertyConfigurator.ModuleName;
+            this.MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+            this.SubModuleNumber = PropertyConfigurator.SubModuleNumber;
             this.MessageCode = 11;
             this.DialogFormat = DialogFormat.MessageBox;
 

@@ -7,9 +7,9 @@ namespace torneTec.Common.PropertyConfiguration.Messages
     public PropertyConfigurationException(string ExceptionType, string Remarks, string ExceptionText)
       : base(Severity.Error)
     {
-      ModuleName = "Property Configuration";
-      MainModuleNumber = 201;
-      SubModuleNumber = 11;
+      ModuleName = PropertyConfigurator.ModuleName;
+      MainModuleNumber = PropertyConfigurator.MainModuleNumber;
+      SubModuleNumber = PropertyConfigurator.SubModuleNumber;
       MessageCode = 27;
 
       // Flags combine with bitwise OR.
