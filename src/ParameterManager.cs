@@ -860,12 +860,12 @@ namespace torneTec.Common.PropertyConfiguration
         }
         catch
         {
-          sValue = "-";
+          sValue = PropertyConfiguratorConstants.FAILED_PROPERTY_UPDATE_STRING;
         }
       }
       else
       {
-        sValue = "-";
+        sValue = PropertyConfiguratorConstants.FAILED_PROPERTY_UPDATE_STRING;
       }
 
       this.grid.DrawPropertyValue(propEnum, sValue);

@@ -17,8 +17,8 @@ namespace torneTec.Common.PropertyConfiguration
             DoubleBuffered = true;
             //padding movement
             Padding p = this.Padding;
-            p.Left += 5;
-            p.Right += 5;
+            p.Left += PropertyConfiguratorConstants.BUTTON_PADDING_LEFT;
+            p.Right += PropertyConfiguratorConstants.BUTTON_PADDING_RIGHT;
             this.Padding = p;
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
             UpdateStyles();

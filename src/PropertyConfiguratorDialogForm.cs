@@ -29,7 +29,7 @@ namespace torneTec.Common.PropertyConfiguration
             this.SuspendLayout();
 
             // A minimum size of 350 by 200 keeps the tree, the editor and the button row usable.
-            this.MinimumSize = new System.Drawing.Size(350, 200);
+            this.MinimumSize = new System.Drawing.Size(PropertyConfiguratorConstants.DIALOG_MINIMUM_WIDTH, PropertyConfiguratorConstants.DIALOG_MINIMUM_HEIGHT);
             // Allowing the system's maximum track size lets the dialog grow to any size the system
             // permits.
             this.MaximumSize = SystemInformation.MaxWindowTrackSize;

@@ -163,7 +163,7 @@ namespace torneTec.Common.PropertyConfiguration
         private void GetDefaultsFromConfigFile()
         {
             // read dialogsettings from config file (if any)
-            if ((PropertyConfiguratorSettings.dialogWidth > 350) && (PropertyConfiguratorSettings.dialogHeight > 200))
+            if ((PropertyConfiguratorSettings.dialogWidth > PropertyConfiguratorConstants.DIALOG_MINIMUM_WIDTH) && (PropertyConfiguratorSettings.dialogHeight > PropertyConfiguratorConstants.DIALOG_MINIMUM_HEIGHT))
                 this.dialogSize = new Size(PropertyConfiguratorSettings.dialogWidth, PropertyConfiguratorSettings.dialogHeight);
             this.gripperHidden = PropertyConfiguratorSettings.gripperHiddenModal;
             if (!PropertyConfiguratorSettings.AppSettingSucceeded)

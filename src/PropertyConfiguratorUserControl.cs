@@ -129,7 +129,7 @@ namespace torneTec.Common.PropertyConfiguration
             ((System.ComponentModel.ISupportInitialize)(this.m_PicDocumentArea)).BeginInit();
             // Images are stored at 32x32, matching the picture box, and magenta pixels become
             // transparent.
-            this.m_imageList.ImageSize = new System.Drawing.Size(32, 32);
+            this.m_imageList.ImageSize = new System.Drawing.Size(PropertyConfiguratorConstants.PICTUREBOX_WIDTH, PropertyConfiguratorConstants.PICTUREBOX_HEIGHT);
             this.m_imageList.TransparentColor = System.Drawing.Color.Magenta;
             this.m_imageList.Images.Add((System.Drawing.Image)Resources.Information32x32);
             // 
@@ -150,7 +150,7 @@ namespace torneTec.Common.PropertyConfiguration
             // any resizing and never goes below 80 pixels.
             this.m_SplitterDocumentArea.FixedPanel = FixedPanel.Panel2;
             this.m_SplitterDocumentArea.BorderStyle = BorderStyle.None;
-            this.m_SplitterDocumentArea.Panel1MinSize = 80;
+            this.m_SplitterDocumentArea.Panel1MinSize = PropertyConfiguratorConstants.EDITOR_DOCUMENTAREA_GRIDPANEL_MINSIZE;
             this.m_SplitterDocumentArea.Parent = this.configuratorSplitter.Panel2;
 
 
@@ -182,8 +182,8 @@ namespace torneTec.Common.PropertyConfiguration
             this.m_PicDocumentArea.Name = "dsPropertyDescriptionIcon";
             this.m_PicDocumentArea.AccessibleName = this.m_PicDocumentArea.Name;
             this.m_PicDocumentArea.AccessibleRole = AccessibleRole.Graphic;
-            this.m_PicDocumentArea.Location = new System.Drawing.Point(12, 3);
-            this.m_PicDocumentArea.Size = new System.Drawing.Size(32, 32);
+            this.m_PicDocumentArea.Location = new System.Drawing.Point(PropertyConfiguratorConstants.DOCUMENTAREA_PICTUREBOX_LOCATION_LEFT, PropertyConfiguratorConstants.DOCUMENTAREA_PICTUREBOX_LOCATION_TOP);
+            this.m_PicDocumentArea.Size = new System.Drawing.Size(PropertyConfiguratorConstants.PICTUREBOX_WIDTH, PropertyConfiguratorConstants.PICTUREBOX_HEIGHT);
             this.m_PicDocumentArea.Image = this.m_imageList.Images[0];
             this.m_PicDocumentArea.InitialImage = this.m_imageList.Images[0];
             this.m_PicDocumentArea.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
@@ -196,7 +196,7 @@ namespace torneTec.Common.PropertyConfiguration
             // The text box fills the panel except for a 15 pixel right and bottom margin, after
             // its 59,3 offset. For example, a 300x100 panel gives a 226x82 box. The anchors keep
             // those margins when the panel resizes.
-            this.m_RTBDocumentArea.Size = new System.Drawing.Size(this.m_PanelDocumentArea.Width - this.m_RTBDocumentArea.Location.X - 15, this.m_PanelDocumentArea.Height - this.m_RTBDocumentArea.Location.Y - 15);
+            this.m_RTBDocumentArea.Size = new System.Drawing.Size(this.m_PanelDocumentArea.Width - this.m_RTBDocumentArea.Location.X - PropertyConfiguratorConstants.DOCUMENTAREA_CONTROL_PADDING, this.m_PanelDocumentArea.Height - this.m_RTBDocumentArea.Location.Y - PropertyConfiguratorConstants.DOCUMENTAREA_CONTROL_PADDING);
             this.m_PanelDocumentArea.Controls.Add(this.m_PicDocumentArea);
             this.m_PanelDocumentArea.Controls.Add(this.m_RTBDocumentArea);
             // 
@@ -213,7 +213,7 @@ namespace torneTec.Common.PropertyConfiguration
             // The button panel is 2.2 times a sample OK button's preferred height, for example 23
             // gives 50. It falls back to 40 if the height is not positive. A quarter of that
             // height is used as top and bottom padding.
-            int buttonPanelHeight = sampleButton.PreferredSize.Height > 0 ? (int)(sampleButton.PreferredSize.Height * 2.2) : 40;
+            int buttonPanelHeight = sampleButton.PreferredSize.Height > 0 ? (int)(sampleButton.PreferredSize.Height * PropertyConfiguratorConstants.BUTTONPANEL_HEIGHT_FACTOR) : PropertyConfiguratorConstants.BUTTONPANEL_FIXED_HEIGHT;
             this.configuratorButtonPanel.Size = new Size(this.configuratorButtonPanel.Size.Width, buttonPanelHeight);
             this.configuratorButtonPanel.Padding = new System.Windows.Forms.Padding(0, buttonPanelHeight / 4, 0, buttonPanelHeight / 4);
 
@@ -250,8 +250,8 @@ namespace torneTec.Common.PropertyConfiguration
             this.propertyEditor.DisplayMode = PropertyGrid.DisplayModes.Categorized;
             this.propertyEditor.EllipsisMode = (PropertyGrid.EllipsisModes)2;
             this.propertyEditor.Font = System.Drawing.SystemFonts.DialogFont;
-            this.propertyEditor.LeftColumnWidth = 16;
-            this.propertyEditor.PropertyVerticalMargin = 4;
+            this.propertyEditor.LeftColumnWidth = PropertyConfiguratorConstants.EDITOR_DEFAULT_LEFTCOLUMN_WIDTH;
+            this.propertyEditor.PropertyVerticalMargin = PropertyConfiguratorConstants.EDITOR_VERTICAL_MARGIN_WIDTH;
             this.propertyEditor.Text = "Editor";
             this.propertyEditor.ToolTipMode = (PropertyGrid.ToolTipModes)3;
             // Tabbed browsing is chosen from a shared setting, and the default navigation is used
@@ -649,8 +649,8 @@ namespace torneTec.Common.PropertyConfiguration
         /// </summary>
         protected override bool ProcessKeyPreview(ref Message msg)
         {
-            if (msg.Msg == 0x0100)
-            { /* WM_KEYDOWN */
+            if (msg.Msg == NativeMethods.WM_KEYDOWN)
+            {
                 // The modifier state is OR'd into the virtual key, so KeyCode is still the key
                 // itself while Modifiers reflects the keys held.
                 KeyEventArgs e = new KeyEventArgs((Keys)(msg.WParam.ToInt32() | (int)ModifierKeys));
@@ -807,7 +807,7 @@ namespace torneTec.Common.PropertyConfiguration
             base.OnLoad(e);
             // The description pane is made four text-box line heights tall from the bottom. Panel2
             // is the fixed panel, so this height is kept when the control resizes.
-            this.m_SplitterDocumentArea.SplitterDistance = this.m_SplitterDocumentArea.Height - this.m_RTBDocumentArea.PreferredHeight * 4;
+            this.m_SplitterDocumentArea.SplitterDistance = this.m_SplitterDocumentArea.Height - this.m_RTBDocumentArea.PreferredHeight * PropertyConfiguratorConstants.EDITOR_DOCUMENTAREA_RTBPANEL_PREFERED_TEXTLINES;
         }
 
         /// <summary>

@@ -584,15 +584,15 @@ namespace torneTec.Common.PropertyConfiguration
     /// </summary>
     private void RegisterCustomLookFeel()
     {
-      RegisterFeel("custom_value_button_edit", new DSFeelEditButton(this, true));
-      RegisterFeel("custom_value_button_edit_readonly", new DSFeelEditButton(this, false));
-      RegisterFeel("custom_checkbox", new CustomCheckboxFeel(this));
-      RegisterFeel("custom_radiobutton", new CustomRadioButtonFeel(this));
+      RegisterFeel(PropertyFeelMapper.CustomFeelButtonEdit, new DSFeelEditButton(this, true));
+      RegisterFeel(PropertyFeelMapper.CustomFeelButtonEditReadonly, new DSFeelEditButton(this, false));
+      RegisterFeel(PropertyFeelMapper.CustomFeelCheckBox, new CustomCheckboxFeel(this));
+      RegisterFeel(PropertyFeelMapper.CustomFeelRadioButton, new CustomRadioButtonFeel(this));
 
       // Booleans use the custom checkbox look and feel; every other type falls back to the plain
       // edit feel.
       RegisterLookAttachment(typeof(bool), typeof(PropertyCheckboxLook));
-      RegisterFeelAttachment(typeof(bool), "custom_checkbox");
+      RegisterFeelAttachment(typeof(bool), PropertyFeelMapper.CustomFeelCheckBox);
       DefaultFeel = GetRegisteredFeel("edit");
 
       RegisterDropDownContent(typeof(string), typeof(DSDropDownContentListBox));

@@ -158,9 +158,9 @@ namespace torneTec.Common.PropertyConfiguration
     {
       // WM_ERASEBKGND is turned into a null message so the background is never erased before
       // painting. All painting is left to the owner draw.
-      if (m.Msg == 0x0014)  // trap message WM_ERASEBKGND
+      if (m.Msg == NativeMethods.WM_ERASEBKGND)
       {
-        m.Msg = 0;          // zeroing the Msg
+        m.Msg = NativeMethods.WM_NULL;          // zeroing the Msg
       }
 
       base.WndProc(ref m);
@@ -243,9 +243,9 @@ namespace torneTec.Common.PropertyConfiguration
       Point p = e.Node.Bounds.Location;
       // The tooltip appears below and to the right of the node by twice the row height, and hides
       // after 3000 ms.
-      p.Offset(e.Node.Bounds.Height * 2, 16);
+      p.Offset(e.Node.Bounds.Height * 2, PropertyConfiguratorConstants.NODE_TOOLTIP_RIGHTOFFSET);
       this.toolTip.ForeColor = Color.FromKnownColor(KnownColor.InfoText);
-      this.toolTip.Show(e.Node.ToolTipText, this, p, 3000);
+      this.toolTip.Show(e.Node.ToolTipText, this, p, PropertyConfiguratorConstants.NODE_TOOLTIP_AUTOPOPDELAY);
     }
 
     /// <summary>
@@ -612,8 +612,8 @@ namespace torneTec.Common.PropertyConfiguration
 
       // These are the defaults for unthemed drawing. The themed branch below widens them to 8/12
       // for the larger theme glyphs.
-      this.intglyphOffset = 4;
-      this.intlineOffset = 8;
+      this.intglyphOffset = PropertyConfiguratorConstants.NAVIGATOR_LEFTINDENT_OWNERDRAWN_GLYPH;
+      this.intlineOffset = PropertyConfiguratorConstants.NAVIGATOR_LINEOFFSET_OWNERDRAWN;
       int intGlyph = 0;
       int intDifference = 0;
 
@@ -643,7 +643,7 @@ namespace torneTec.Common.PropertyConfiguration
           this.ImageList.ImageSize = new Size(16, 16); // scaling down higher resolutions (which is normal for HighDPI displays)
         }
 
-        this.Indent = 19;
+        this.Indent = PropertyConfiguratorConstants.NAVIGATOR_BASEINDENT;
       }
 
       bool useVisualStyles = false;
@@ -666,8 +666,8 @@ namespace torneTec.Common.PropertyConfiguration
             this.rendererTreeGlyphCollapsed = new VisualStyleRenderer(VisualStyleElement.TreeView.Glyph.Closed);
           }
 
-          this.intglyphOffset = 8;
-          this.intlineOffset = 12;
+          this.intglyphOffset = PropertyConfiguratorConstants.NAVIGATOR_LEFTINDENT_VISUALSTYLES_GLYPH;
+          this.intlineOffset = PropertyConfiguratorConstants.NAVIGATOR_LINEOFFSET_VISUALSTYLES;
           useVisualStyles = true;
         }
       }
@@ -690,7 +690,7 @@ namespace torneTec.Common.PropertyConfiguration
 
       // calculate spacing (margin)
       int xGlyph = this.intglyphOffset;
-      int yGlyph = 4;
+      int yGlyph = PropertyConfiguratorConstants.NAVIGATOR_TOPINDENT_GLYPH;
       int iImgWidth = 0;
       int iImgHeight = 0;
       if (this.ImageList != null)
@@ -701,12 +701,12 @@ namespace torneTec.Common.PropertyConfiguration
         // vertically. A 32-pixel image gives (32 - 9) * 3 / 5 = 13.
         if (this.ImageList.ImageSize.Height != 16 && this.CheckBoxes == false && this.StateImageList == null)
         {
-          yGlyph = this.ImageList.ImageSize.Height - 9;
+          yGlyph = this.ImageList.ImageSize.Height - PropertyConfiguratorConstants.NAVIGATOR_GLYPH_HEIGHT;
           yGlyph = (3 * yGlyph) / 5;
         }
       }
 
-      this.rectPlusMinus = new Rectangle(xGlyph, yGlyph, 9, 9);
+      this.rectPlusMinus = new Rectangle(xGlyph, yGlyph, PropertyConfiguratorConstants.NAVIGATOR_GLYPH_WIDTH, PropertyConfiguratorConstants.NAVIGATOR_GLYPH_HEIGHT);
 
       // intDifference is where the column after the expand glyph begins. With visual styles and
       // Indent 19 it is 12 + 19 - 8 = 23. Without visual styles it is 8 + 19 - 8 = 19.
@@ -716,16 +716,16 @@ namespace torneTec.Common.PropertyConfiguration
 
       // Checkboxes
       this.rectCheckBox = new Rectangle(intDifference, 16 - checkBoxGlyphSize.Height, checkBoxGlyphSize.Width, checkBoxGlyphSize.Height);
-      this.rectCheckBox.Offset(2, -1);
+      this.rectCheckBox.Offset(PropertyConfiguratorConstants.NAVIGATOR_CHECKBOXOFFSET_LEFT, PropertyConfiguratorConstants.NAVIGATOR_CHECKBOXOFFSET_TOP);
 
       if ((this.StateImageList != null) || (this.CheckBoxes == true))
       {
         // When a checkbox or state image column exists, the node image shifts right by its
         // 16-pixel width.
-        intGlyph = intDifference + 16;
+        intGlyph = intDifference + PropertyConfiguratorConstants.NAVIGATOR_STATEIMAGE_SIZE;
       }
 
-      this.rectStateImage = new Rectangle(intDifference, 0, 16, 16);
+      this.rectStateImage = new Rectangle(intDifference, 0, PropertyConfiguratorConstants.NAVIGATOR_STATEIMAGE_SIZE, PropertyConfiguratorConstants.NAVIGATOR_STATEIMAGE_SIZE);
       this.rectImage = new Rectangle(intGlyph, 0, iImgWidth, iImgHeight);
     }
 
@@ -1152,10 +1152,10 @@ namespace torneTec.Common.PropertyConfiguration
         // The label rectangle is widened to the measured text plus 6 pixels and shifted right by
         // half of that. For example, 80-pixel text gives a total shift of 43 + 2 and a width grown
         // by 86.
-        int stringLength = this.GetStringLength(node) + 6;
+        int stringLength = this.GetStringLength(node) + PropertyConfiguratorConstants.NODE_NODEBOUND_EXTENDING;
         bounds.Offset(stringLength / 2, 0);
         bounds = Rectangle.Inflate(bounds, stringLength / 2, 0);
-        bounds.Offset(2, 0); // because of missing padding
+        bounds.Offset(PropertyConfiguratorConstants.NAVIGATOR_BOUNDSOFFSET, 0); // because of missing padding
       }
 
       return bounds;
