@@ -199,10 +199,7 @@ namespace torneTec.Common.PropertyConfiguration
         {
             get 
             {
-                IDataSourceAdapter adapter = null;
-                adapter = AssemblyLoad.CreateObjectFromAssemblyEx<IDataSourceAdapter>(_adapterType.FullName, _assemblyName);
-
-                return adapter;
+                return AssemblyLoad.CreateObjectFromAssemblyEx<IDataSourceAdapter>(_adapterType.FullName, _assemblyName);
             }
         }
 

@@ -50,8 +50,7 @@ namespace torneTec.Common.PropertyConfiguration
 
       lock (syncRoot)
       {
-        int index = Items.Add(item.ToolStripItem);
-        return index;
+        return Items.Add(item.ToolStripItem);
       }
     }
 

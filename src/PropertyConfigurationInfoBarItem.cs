@@ -114,7 +114,7 @@ namespace torneTec.Common.PropertyConfiguration
                 {
                     // Before the label has an Owner, InvokeRequired is false and the label is read
                     // directly on the calling thread.
-                    return (string)this.InvokeThreadSafePropertyGetter<string>(delegate
+                    return this.InvokeThreadSafePropertyGetter<string>(delegate
                     {
                         return statusLabel.Text;
                         });
@@ -196,7 +196,7 @@ namespace torneTec.Common.PropertyConfiguration
                 }
                 else
                 {
-                    return (Color)this.InvokeThreadSafePropertyGetter<Color>(delegate
+                    return this.InvokeThreadSafePropertyGetter<Color>(delegate
                     {
                         return statusLabel.ForeColor;
                     });
@@ -233,7 +233,7 @@ namespace torneTec.Common.PropertyConfiguration
                     return statusLabel.Visible;
                 }
                     
-                return (bool)this.InvokeThreadSafePropertyGetter<bool>(delegate
+                return this.InvokeThreadSafePropertyGetter<bool>(delegate
                     {
                         return statusLabel.Visible;
                     });

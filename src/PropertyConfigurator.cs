@@ -254,7 +254,7 @@ namespace torneTec.Common.PropertyConfiguration
                 }
                 lock (m_Operations.SyncRoot)
                 {
-                    bool addedOp = m_Operations.Enqueue(new Operation(t, ps));
+                    m_Operations.Enqueue(new Operation(t, ps));
                 }
             }
 
@@ -1301,8 +1301,7 @@ namespace torneTec.Common.PropertyConfiguration
 			{
                 foreach (TreeNodeItemChangedEventArgs tnea in treeItems ?? new TreeNodeItemChangedEventArgs[0])
                 {
-                    TreeNodeItemChangeState tnStates = tnea.ChangeState;
-                    switch(tnStates)
+                    switch(tnea.ChangeState)
                     {
                         case TreeNodeItemChangeState.Deleted:
                         case TreeNodeItemChangeState.ChildAdded:

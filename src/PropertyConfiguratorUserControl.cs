@@ -131,7 +131,7 @@ namespace torneTec.Common.PropertyConfiguration
             // transparent.
             this.m_imageList.ImageSize = new System.Drawing.Size(PropertyConfiguratorConstants.PICTUREBOX_WIDTH, PropertyConfiguratorConstants.PICTUREBOX_HEIGHT);
             this.m_imageList.TransparentColor = System.Drawing.Color.Magenta;
-            this.m_imageList.Images.Add((System.Drawing.Image)Resources.Information32x32);
+            this.m_imageList.Images.Add(Resources.Information32x32);
             // 
             // m_SplitterDocumentArea
             // 

@@ -165,8 +165,7 @@ namespace torneTec.Common.PropertyConfiguration
       string type;
 
       // Reason for why the validation was called
-      VisualHint.SmartPropertyGrid.PropertyValue.ValueValidationResult valResult = e.ValueValidationResult;
-      switch (valResult)
+      switch (e.ValueValidationResult)
       {
         case VisualHint.SmartPropertyGrid.PropertyValue.ValueValidationResult.InvalidType:
           type = propValue.UnderlyingType.Name;
@@ -486,8 +485,7 @@ namespace torneTec.Common.PropertyConfiguration
     {
       int helpId = -1;
       // Assumes a property is selected; returns -1 when its Tag carries no IPropertyValue.
-      IPropertyValue propertyValue = ((PropertyEnumerator)
-            SelectedPropertyEnumerator).Property.Tag as IPropertyValue;
+      IPropertyValue propertyValue = SelectedPropertyEnumerator.Property.Tag as IPropertyValue;
       if (propertyValue != null)
         helpId = propertyValue.HelpId;
 

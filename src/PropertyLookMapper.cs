@@ -18,8 +18,7 @@ namespace torneTec.Common.PropertyConfiguration
         {
             PropertyLook look = null;
             
-            PropertyValueLook propertyLook = propertyCtrl.Look;
-            switch (propertyLook)
+            switch (propertyCtrl.Look)
             {
                 case PropertyValueLook.LookAlphaColor:
                     look = new PropertyAlphaColorLook();

@@ -103,8 +103,7 @@ namespace torneTec.Common.PropertyConfiguration
                 return true;
               }
 
-              bool returnValue = this.EnsureVisibleChild(n, t);
-              if (returnValue)
+              if (this.EnsureVisibleChild(n, t))
               {
                 return true;
               }
@@ -138,8 +137,7 @@ namespace torneTec.Common.PropertyConfiguration
               return true;
             }
 
-            bool returnValue = this.EnsureVisibleChild(mark, t);
-            if (returnValue)
+            if (this.EnsureVisibleChild(mark, t))
             {
               return true;
             }
@@ -584,7 +582,7 @@ namespace torneTec.Common.PropertyConfiguration
     {
       // Publish: this control is an acive control
       // necessary to handle context menu calls and disable it during property navigator glops focus
-      Control ctrl = this.TopLevelControl as Control;
+      Control ctrl = this.TopLevelControl;
 
       if (ctrl != null)
       {

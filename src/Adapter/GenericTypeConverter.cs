@@ -62,7 +62,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
                 hexFormat = true;
                 // Subtraction is only correct because the test above proved the flag is set; it
                 // clears just that bit.
-                this.styles = (NumberStyles)((int)styles - (int)NumberStyles.AllowHexSpecifier);
+                this.styles = (NumberStyles)(styles - NumberStyles.AllowHexSpecifier);
             }
             else
             {
@@ -154,8 +154,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
 			// FormatException.
 			if ((bool)parseMethod.Invoke(null, BindingFlags.InvokeMethod, null, parameters, culture))
 			{
-                result = (T)parameters[3];
-				return result;
+                return (T)parameters[3];
 			}
 
 			return null;
