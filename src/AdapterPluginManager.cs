@@ -185,10 +185,10 @@ namespace torneTec.Common.PropertyConfiguration
     /// </summary>
     class AdapterPluginInfo
     {
-        public AdapterPluginInfo(string assemblyName, Type sourceType)
+        public AdapterPluginInfo(string assemblyName, Type adapterType)
         {
             _assemblyName = assemblyName;
-            _adapterType = sourceType;
+            _adapterType = adapterType;
         }
 
         /// <summary>

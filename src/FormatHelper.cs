@@ -75,7 +75,7 @@ namespace torneTec.Common.PropertyConfiguration
             HexPrefix hexPrefix = HexPrefix.None;
             // "0x" is tested first because "x" would never match it; the test ignores case, so
             // "0X" and "X" also count. Leading whitespace is ignored here and by
-            // EnsureHexFormat.
+            // RemoveHexPrefix.
             if (hexVal.Trim().StartsWith("0x", true, culture))
             {
                 hexPrefix = HexPrefix.LeadingZero;
@@ -93,7 +93,7 @@ namespace torneTec.Common.PropertyConfiguration
         /// must have no leading whitespace or the wrong characters are cut. "0x1F" with LeadingZero
         /// gives "1F".
         /// </summary>
-        public static string EnsureHexFormat(string hexVal, HexPrefix hexPrefix)
+        public static string RemoveHexPrefix(string hexVal, HexPrefix hexPrefix)
         {
             int index = 0;
             if (hexPrefix == HexPrefix.LeadingX)

@@ -329,18 +329,18 @@ namespace torneTec.Common.PropertyConfiguration
       // control supplies none; with the control's own list the index is not copied here.
       if (propertyValue.ImageIndex != -1)
       {
-        var prop = propertyValue.PropertyControl as IPropertyImages;
+        var imagesCtrl = propertyValue.PropertyControl as IPropertyImages;
 
         // if no explicit ImageList was set use the grid's ImageList
-        if ((prop == null || prop.Images == null) && this.grid.ImageList != null)
+        if ((imagesCtrl == null || imagesCtrl.Images == null) && this.grid.ImageList != null)
         {
           newProperty.Value.ImageList = this.grid.ImageList;
           newProperty.Value.ImageSize = this.grid.ImageList.ImageSize;
           newProperty.Value.ImageIndex = propertyValue.ImageIndex;
         }
-        else if (prop != null && prop.Images != null)
+        else if (imagesCtrl != null && imagesCtrl.Images != null)
         {
-          var imageList = prop.Images;
+          var imageList = imagesCtrl.Images;
 
           newProperty.Value.ImageList = imageList;
           newProperty.Value.ImageSize = imageList.ImageSize;
@@ -539,11 +539,11 @@ namespace torneTec.Common.PropertyConfiguration
           
         if (validator == null)
         {
-          var propVal = propertyValue.Parent as IPropertyValueGrouped;
+          var parentGroup = propertyValue.Parent as IPropertyValueGrouped;
 
           // Children of a linked group need the grouped validator, since their edits arrive
           // through the parent row.
-          if (propVal == null || !propVal.Linked)
+          if (parentGroup == null || !parentGroup.Linked)
           {
             validator = new PropertyValueRangeValidator(propertyEnum, propertyValue.Range);
           }

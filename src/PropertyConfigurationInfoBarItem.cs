@@ -18,7 +18,7 @@ namespace torneTec.Common.PropertyConfiguration
         /// Keys are the subscribed handlers; the bool value is never read. Subscribing the same
         /// delegate twice keeps one entry, so it is called only once.
         /// </summary>
-        private Dictionary<EventHandler<EventArgs>, bool> visbileHandler = new Dictionary<EventHandler<EventArgs>, bool>();
+        private Dictionary<EventHandler<EventArgs>, bool> visibleChangedHandlers = new Dictionary<EventHandler<EventArgs>, bool>();
         #endregion member variables
 
         #region constructor
@@ -67,30 +67,30 @@ namespace torneTec.Common.PropertyConfiguration
         {
             add
             {
-                lock (visbileHandler)
+                lock (visibleChangedHandlers)
                 {
                     // The status label event is hooked only when the first handler arrives.
-                    if (visbileHandler.Count == 0)
+                    if (visibleChangedHandlers.Count == 0)
                     {
                         statusLabel.VisibleChanged += statusLabel_VisibleChanged;
                     }
 
                     // Indexer assignment rather than Add, so adding a duplicate handler does not
                     // throw.
-                    visbileHandler[value] = true;
+                    visibleChangedHandlers[value] = true;
                 }
             }
             remove
             {
-                lock (visbileHandler)
+                lock (visibleChangedHandlers)
                 {
-                    if (visbileHandler.ContainsKey(value))
+                    if (visibleChangedHandlers.ContainsKey(value))
                     {
-                        visbileHandler.Remove(value);
+                        visibleChangedHandlers.Remove(value);
                     }
 
                     // The status label event is unhooked once the last handler has gone.
-                    if (visbileHandler.Count == 0)
+                    if (visibleChangedHandlers.Count == 0)
                     {
                         statusLabel.VisibleChanged -= statusLabel_VisibleChanged;
                     }
@@ -284,11 +284,11 @@ namespace torneTec.Common.PropertyConfiguration
         /// <param name="e">empty Eventargs</param>
         void statusLabel_VisibleChanged(object sender, EventArgs e)
         {
-            lock (visbileHandler)
+            lock (visibleChangedHandlers)
             {
                 // Handlers run while the lock is held, over a copy of the keys, so a handler may
                 // add or remove a handler.
-                foreach (EventHandler<EventArgs> key in new List<EventHandler<EventArgs>>(visbileHandler.Keys))
+                foreach (EventHandler<EventArgs> key in new List<EventHandler<EventArgs>>(visibleChangedHandlers.Keys))
                 {
                     // A handler that throws is ignored, so the handlers after it are still called.
                     try //not all handler are inwoked so that one excepetion doesn't affect all handles a try catch is used

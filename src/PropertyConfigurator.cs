@@ -84,13 +84,13 @@ namespace torneTec.Common.PropertyConfiguration
 
             internal class Operation
             {
-                internal OperationTypes t;
-                internal object[] ps;
+                internal OperationTypes operationType;
+                internal object[] parameters;
 
-                internal Operation(OperationTypes t, object[] ps)
+                internal Operation(OperationTypes operationType, object[] parameters)
                 {
-                    this.t = t;
-                    this.ps = ps;
+                    this.operationType = operationType;
+                    this.parameters = parameters;
                 }
             }
             private class LockedOperationQueue
@@ -113,7 +113,7 @@ namespace torneTec.Common.PropertyConfiguration
                 {
                     bool addedOp = true;
 
-                    if (op.t == OperationTypes.LockedRefresh)
+                    if (op.operationType == OperationTypes.LockedRefresh)
                     {
                         hasLockedRefresh = true;
 
@@ -155,7 +155,7 @@ namespace torneTec.Common.PropertyConfiguration
                 {
                     Operation op = operations.First.Value;
                     operations.RemoveFirst();
-                    if (op.t == OperationTypes.LockedRefresh)
+                    if (op.operationType == OperationTypes.LockedRefresh)
                     {
                         // Clearing the flag when the refresh leaves the queue lets later selection
                         // and update operations be queued again.
@@ -170,7 +170,7 @@ namespace torneTec.Common.PropertyConfiguration
                 private bool CanAddOperation(Operation op)
                 {
                     bool addOp = false;
-                    switch (op.t)
+                    switch (op.operationType)
                     {
                         case OperationTypes.LockedRefresh:
                         case OperationTypes.LockedSelectedNode:
@@ -246,7 +246,7 @@ namespace torneTec.Common.PropertyConfiguration
             /// Operations requested while a replay is running are dropped, not queued. This keeps a
             /// replayed operation from queueing new work for the same pass.
             /// </summary>
-            internal void AddOperation(OperationTypes t, object[] ps)
+            internal void AddOperation(OperationTypes operationType, object[] parameters)
             {
                 if (ExecutionRunning)
                 {
@@ -254,7 +254,7 @@ namespace torneTec.Common.PropertyConfiguration
                 }
                 lock (m_Operations.SyncRoot)
                 {
-                    m_Operations.Enqueue(new Operation(t, ps));
+                    m_Operations.Enqueue(new Operation(operationType, parameters));
                 }
             }
 
@@ -281,20 +281,20 @@ namespace torneTec.Common.PropertyConfiguration
                         while (m_Operations.Count > 0)
                         {
                             Operation op = m_Operations.Dequeue();
-                            switch (op.t)
+                            switch (op.operationType)
                             {
                                 case OperationTypes.LockedRefresh:
                                     m_Configurator.Refresh();
                                     break;
                                 case OperationTypes.LockedEnsureVisible:
-                                    IDataItem ida = op.ps[0] as IDataItem;
+                                    IDataItem ida = op.parameters[0] as IDataItem;
                                     m_Configurator.EnsureVisible(ida);
                                     break;
                                 case OperationTypes.LockedSelectedNode:
                                     m_Configurator.SetSelectedNode();
                                     break;
                                 case OperationTypes.LockedUpdateTreeNodeItems:
-                                    IEnumerable<TreeNodeItemChangedEventArgs> tns = op.ps[0] as IEnumerable<TreeNodeItemChangedEventArgs>;
+                                    IEnumerable<TreeNodeItemChangedEventArgs> tns = op.parameters[0] as IEnumerable<TreeNodeItemChangedEventArgs>;
                                     m_Configurator.UpdateTreeNodeItems(tns);
                                     break;
 
@@ -1171,11 +1171,11 @@ namespace torneTec.Common.PropertyConfiguration
                     {
                         propItemBase.Modified = ModificationType.None;
 
-                        IPropertyValueGrouped itemStatus = propItemBase as IPropertyValueGrouped;
+                        IPropertyValueGrouped groupedItem = propItemBase as IPropertyValueGrouped;
 
-                        if (itemStatus != null && itemStatus.PropertyValues != null)
+                        if (groupedItem != null && groupedItem.PropertyValues != null)
                         {
-                            ResetModifiedStateGroupedItems(itemStatus);                            
+                            ResetModifiedStateGroupedItems(groupedItem);                            
                         }
                     }
                     IPropertyNode node = propItem as IPropertyNode;
@@ -1197,11 +1197,11 @@ namespace torneTec.Common.PropertyConfiguration
                 {
                     value.Modified = ModificationType.None;
 
-                    IPropertyValueGrouped itemStatus = value as IPropertyValueGrouped;
+                    IPropertyValueGrouped groupedItem = value as IPropertyValueGrouped;
                     
-                    if (itemStatus != null)
+                    if (groupedItem != null)
                     {
-                        ResetModifiedStateGroupedItems(itemStatus);
+                        ResetModifiedStateGroupedItems(groupedItem);
                     }
                 }
             }
@@ -1255,16 +1255,16 @@ namespace torneTec.Common.PropertyConfiguration
         /// Walks up Parent links from a property item to its tree node item. Returns null when the
         /// chain ends without reaching one.
         /// </summary>
-        private ITreeNodeItem GetTreeNodeParent(IDataItem d)
+        private ITreeNodeItem GetTreeNodeParent(IDataItem dataItem)
         {
-            ITreeNodeItem tni = d as ITreeNodeItem;
+            ITreeNodeItem tni = dataItem as ITreeNodeItem;
             if (tni != null)
             {
                 return tni;
             }
             else
             {
-                IPropertyItem pi = d as IPropertyItem;
+                IPropertyItem pi = dataItem as IPropertyItem;
                 if (pi != null)
                 {
                     return GetTreeNodeParent(pi.Parent);
@@ -1695,8 +1695,8 @@ namespace torneTec.Common.PropertyConfiguration
         /// <summary>
         /// invokes handler for customization of parameter values
         /// </summary>
-        /// <param name="ised"></param>
-        internal virtual void OnPropertyValueChanged(PropertyValueChangedEventArgs ised)
+        /// <param name="e"></param>
+        internal virtual void OnPropertyValueChanged(PropertyValueChangedEventArgs e)
 		{
 			if (PropertyValueChanged != null)
 			{
@@ -1706,7 +1706,7 @@ namespace torneTec.Common.PropertyConfiguration
                 m_LockedOperations.LockState = true;
                 try
                 {
-                    PropertyValueChanged(configuratorCallback, ised);
+                    PropertyValueChanged(configuratorCallback, e);
                 }
                 finally
                 {

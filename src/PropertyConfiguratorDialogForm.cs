@@ -13,7 +13,7 @@ namespace torneTec.Common.PropertyConfiguration
     {
         #region member variables
         IContainer components;
-        PropertyConfiguratorUserControl propuserControl;
+        PropertyConfiguratorUserControl configuratorUserControl;
         #endregion member variables
 
         #region constructor
@@ -66,12 +66,12 @@ namespace torneTec.Common.PropertyConfiguration
         /// <summary>
         /// PropertyConfiguratorUserControl
         /// </summary>
-        internal PropertyConfiguratorUserControl PropuserControl
+        internal PropertyConfiguratorUserControl ConfiguratorUserControl
         {
             set
             {
                 // Only a setter exists. Until it is called, SetActiveControl does nothing.
-                propuserControl = value;
+                configuratorUserControl = value;
             }
         }
 
@@ -81,9 +81,9 @@ namespace torneTec.Common.PropertyConfiguration
         /// <param name="activeControl">The activeControl</param>
         public void SetActiveControl(Control activeControl)
         {
-            if (propuserControl != null)
+            if (configuratorUserControl != null)
             {
-                propuserControl.SetActiveControl(activeControl);
+                configuratorUserControl.SetActiveControl(activeControl);
             }
 
         }

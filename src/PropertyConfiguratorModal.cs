@@ -112,7 +112,7 @@ namespace torneTec.Common.PropertyConfiguration
             // The same user control instance is moved into each new form, so its state (tree,
             // grid) carries over from one dialog to the next unless cleaned up.
             this.ConfiguratorUserControl.Parent = configuratorDialogForm;
-            this.configuratorDialogForm.PropuserControl = this.ConfiguratorUserControl;
+            this.configuratorDialogForm.ConfiguratorUserControl = this.ConfiguratorUserControl;
             this.configuratorDialogForm.Size = this.dialogSize;
             this.configuratorDialogForm.Location = this.dialogLocation;
             if (this.locationSaved)

@@ -217,10 +217,10 @@ namespace torneTec.Common.PropertyConfiguration
             this.configuratorButtonPanel.Size = new Size(this.configuratorButtonPanel.Size.Width, buttonPanelHeight);
             this.configuratorButtonPanel.Padding = new System.Windows.Forms.Padding(0, buttonPanelHeight / 4, 0, buttonPanelHeight / 4);
 
-            Button m_helpButton = this.configuratorButtonPanel.HelpButton;
-            if (m_helpButton != null)
+            Button helpButton = this.configuratorButtonPanel.HelpButton;
+            if (helpButton != null)
             {
-                m_helpButton.Click += new EventHandler(this.btHelp_Click);
+                helpButton.Click += new EventHandler(this.btHelp_Click);
             }
 
             // The sample button is used only for measuring, so it is disposed once the height is

@@ -89,14 +89,14 @@ namespace torneTec.Common.PropertyConfiguration
     /// rtf-Text gesetzt werden. Die Header Zeilen müssen ggf als Leerzeilen eingesetzt 
     /// werden.
     /// </summary>
-    /// <param name="_infText">Text oder RTF Text</param>
-    internal void SetInfoText(string _infText)
+    /// <param name="infoText">Text oder RTF Text</param>
+    internal void SetInfoText(string infoText)
     {
       try
       {
         // Plain text is appended below the headline; RTF text replaces the whole content,
         // including the headline.
-        if (!_infText.StartsWith(@"{\rtf"))
+        if (!infoText.StartsWith(@"{\rtf"))
         {
           int infoStart = TextLength;
           // Header immer HEADER_TEXT_LINESPACE Leerzeilen anfügen
@@ -104,7 +104,7 @@ namespace torneTec.Common.PropertyConfiguration
           {
             AppendText(Environment.NewLine);
           }
-          AppendText(_infText);
+          AppendText(infoText);
           // Appended text takes the headline's bold font from its last character.
           Select(infoStart, TextLength - infoStart);
           SelectionFont = Font;
@@ -114,7 +114,7 @@ namespace torneTec.Common.PropertyConfiguration
         {
           // hier wird die Headline rdes Parameters komplett mit ersetzt.
           Text = "";
-          Rtf = _infText;
+          Rtf = infoText;
         }
 
         SetToolTipTextLineBreaks();
@@ -138,8 +138,8 @@ namespace torneTec.Common.PropertyConfiguration
         if (TextLength > 0) 
         {
           int line = 1;
-          int posAcute = 0;
-          int charnum = -1;
+          int lineStart = 0;
+          int nextLineStart = -1;
           string inner = Text;
           StringBuilder sb = new StringBuilder();
           // Walks the displayed lines by asking the control where each wrapped line starts; a
@@ -148,25 +148,25 @@ namespace torneTec.Common.PropertyConfiguration
           // pieces 12..29 and 30..44, and the headline piece 0..11 is skipped.
           do
           {
-            charnum = GetFirstCharIndexFromLine(line);
-            if (charnum > 0)
+            nextLineStart = GetFirstCharIndexFromLine(line);
+            if (nextLineStart > 0)
             {
-              if (charnum <= inner.Length && charnum - posAcute <= inner.Length)
+              if (nextLineStart <= inner.Length && nextLineStart - lineStart <= inner.Length)
               {
                 // im headline tooltip der parameter soll lediglich der Inhalt
                 // der beschreibung angezeigt werden, keine headline.
                 if (line > HEADER_TEXT_LINESPACE + 1)
                 {
-                  sb.AppendLine(inner.Substring(posAcute, charnum - posAcute));
+                  sb.AppendLine(inner.Substring(lineStart, nextLineStart - lineStart));
                 }
-                posAcute = charnum;
+                lineStart = nextLineStart;
               }
             }
             else
-              sb.Append(inner.Substring(posAcute, inner.Length - posAcute));
+              sb.Append(inner.Substring(lineStart, inner.Length - lineStart));
 
             line++;
-          } while (charnum > 0);
+          } while (nextLineStart > 0);
 
           m_TooltipText = sb.ToString(); 
         } 

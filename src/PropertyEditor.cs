@@ -497,23 +497,23 @@ namespace torneTec.Common.PropertyConfiguration
     #region internal: EnsurePropertyVisible
 
     /// <summary>
-    /// Scans the visible properties in display order, scrolls to the first whose Tag is p and
-    /// selects it when scrolling succeeds; false when p is not visible.
+    /// Scans the visible properties in display order, scrolls to the first whose Tag is
+    /// propertyItem and selects it when scrolling succeeds; false when propertyItem is not visible.
     /// </summary>
-    internal bool EnsurePropertyVisible(IPropertyItem p)
+    internal bool EnsurePropertyVisible(IPropertyItem propertyItem)
     {
       PropertyEnumerator pe = FirstProperty.GetVisibleDeepEnumerator();
       pe.MoveFirst();
       while (pe != pe.RightBound)
       {
-        PropertyEnumerator pee = pe.GetVisibleDeepEnumerator();
+        PropertyEnumerator rowEnum = pe.GetVisibleDeepEnumerator();
 
-        IPropertyItem curP = pee.Property.Tag as IPropertyItem;
-        if (curP != null && curP == p)
+        IPropertyItem rowItem = rowEnum.Property.Tag as IPropertyItem;
+        if (rowItem != null && rowItem == propertyItem)
         {
-          bool ret = base.EnsureVisible(pee);
-          if (ret && !pee.Property.Selected)
-            base.SelectProperty(pee);
+          bool ret = base.EnsureVisible(rowEnum);
+          if (ret && !rowEnum.Property.Selected)
+            base.SelectProperty(rowEnum);
           return ret;
         }
 

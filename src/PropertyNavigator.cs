@@ -75,16 +75,16 @@ namespace torneTec.Common.PropertyConfiguration
     /// <summary>
     /// mark node
     /// </summary>
-    /// <param name="t">Multiple possible interfaces</param>
+    /// <param name="item">Multiple possible interfaces</param>
     /// <returns>state interactability</returns>
-    internal bool EnsureVisible(ITreeNodeItem t)
+    internal bool EnsureVisible(ITreeNodeItem item)
     {
       foreach (TreeNode parent in this.Nodes)
       {
-        ITreeNodeItem tree = parent.Tag as ITreeNodeItem;
-        if (tree != null)
+        ITreeNodeItem parentItem = parent.Tag as ITreeNodeItem;
+        if (parentItem != null)
         {
-          if (tree == t)
+          if (parentItem == item)
           {
             this.SelectedNode = parent;
             parent.EnsureVisible();
@@ -93,17 +93,17 @@ namespace torneTec.Common.PropertyConfiguration
 
           foreach (TreeNode n in parent.Nodes)
           {
-            ITreeNodeItem tree2 = n.Tag as ITreeNodeItem;
-            if (tree2 != null)
+            ITreeNodeItem childItem = n.Tag as ITreeNodeItem;
+            if (childItem != null)
             {
-              if (tree2 == t)
+              if (childItem == item)
               {
                 this.SelectedNode = n;
                 n.EnsureVisible();
                 return true;
               }
 
-              if (this.EnsureVisibleChild(n, t))
+              if (this.EnsureVisibleChild(n, item))
               {
                 return true;
               }
@@ -118,26 +118,26 @@ namespace torneTec.Common.PropertyConfiguration
     /// <summary>
     /// mark node
     /// </summary>
-    /// <param name="n">subordinated node</param>
-    /// <param name="t">Multiple possible interfaces</param>
+    /// <param name="node">subordinated node</param>
+    /// <param name="item">Multiple possible interfaces</param>
     /// <returns>state interactability</returns>
-    private bool EnsureVisibleChild(TreeNode n, ITreeNodeItem t)
+    private bool EnsureVisibleChild(TreeNode node, ITreeNodeItem item)
     {
-      if (n.Nodes != null)
+      if (node.Nodes != null)
       {
-        foreach (TreeNode mark in n.Nodes)
+        foreach (TreeNode child in node.Nodes)
         {
-          ITreeNodeItem tree = mark.Tag as ITreeNodeItem;
-          if (tree != null)
+          ITreeNodeItem childItem = child.Tag as ITreeNodeItem;
+          if (childItem != null)
           {
-            if (tree == t)
+            if (childItem == item)
             {
-              this.SelectedNode = mark;
-              mark.EnsureVisible();
+              this.SelectedNode = child;
+              child.EnsureVisible();
               return true;
             }
 
-            if (this.EnsureVisibleChild(mark, t))
+            if (this.EnsureVisibleChild(child, item))
             {
               return true;
             }

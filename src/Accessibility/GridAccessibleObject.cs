@@ -155,9 +155,9 @@ namespace torneTec.Common.PropertyConfiguration.Accessibility
             int cnt = 0;
             while (pEnum != pEnum.RightBound)
             {
-                PropertyEnumerator nextLevel = pEnum.GetVisibleDeepEnumerator();
+                PropertyEnumerator rowEnum = pEnum.GetVisibleDeepEnumerator();
                 // add enumerator
-                propEnums.Add(cnt++, nextLevel);
+                propEnums.Add(cnt++, rowEnum);
                 pEnum.MoveNext();
             }
             return propEnums.Count;

@@ -137,7 +137,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
                 HexPrefix hex = FormatHelper.CheckHexFormat(s, culture);
                 if (hex != HexPrefix.None)
                 {
-                    s = FormatHelper.EnsureHexFormat(s, hex);
+                    s = FormatHelper.RemoveHexPrefix(s, hex);
                     // Throws FormatException or OverflowException on digits that are not valid or
                     // that exceed 64 bits; these exceptions are not caught here.
                     long lValue = Int64.Parse(s, NumberStyles.HexNumber, culture);

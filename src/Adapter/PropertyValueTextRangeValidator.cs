@@ -15,12 +15,12 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
             base(propEnum, range)
         {
             propChangeVal = new PropertyValueChangeValidator(propEnum, changeValidator);
-            int i32;
+            int minLength;
             // A minimum of 0 in a range closed at both ends makes every length up to the maximum
             // acceptable, so only the maximum is left to check.
-            if (int.TryParse(range.Min.ToString(), out i32))
+            if (int.TryParse(range.Min.ToString(), out minLength))
             {
-                if (i32 == 0)
+                if (minLength == 0)
                 {
                     // maxOnly is set only for a zero minimum of a range closed at both ends. With it
                     // set, Check skips the length test entirely and the editor enforces the maximum.

@@ -12,7 +12,7 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
     {
         private ITreeNodeItem parent;
         private IList<string> contextMenuItems;
-        private ICollection<IPropertyNode> propItems;
+        private ICollection<IPropertyNode> propertyNodes;
         private ICollection<ITreeNodeItem> treeItems;
 
         /// <summary>
@@ -53,15 +53,15 @@ namespace torneTec.Common.PropertyConfiguration.Adapter
         {
             get 
             {
-                if (propItems == null)
+                if (propertyNodes == null)
                 {
-                    propItems = new List<IPropertyNode>();
+                    propertyNodes = new List<IPropertyNode>();
                 }
-                return propItems;
+                return propertyNodes;
             }
             set
             {
-                propItems = value;
+                propertyNodes = value;
             }
         }
 

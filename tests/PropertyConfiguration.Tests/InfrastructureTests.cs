@@ -114,7 +114,7 @@ namespace PropertyConfiguration.Tests
             Type kinds = locked.GetNestedType("OperationTypes", BindingFlags.NonPublic);
             object queue = Activator.CreateInstance(queueType);
             List<string> run = new List<string>();
-            Action take = () => run.Add(operationType.GetField("t", Hidden).GetValue(queueType.GetMethod("Dequeue").Invoke(queue, null)).ToString().Substring(6));
+            Action take = () => run.Add(operationType.GetField("operationType", Hidden).GetValue(queueType.GetMethod("Dequeue").Invoke(queue, null)).ToString().Substring(6));
             foreach (string name in operations.Split(' '))
             {
                 if (name == "Take")
