@@ -13,7 +13,7 @@ namespace torneTec.Common.PropertyConfiguration
         /// Window message values as defined by the Win32 API; each comment gives the hexadecimal
         /// and decimal values.
         /// </summary>
-        internal const int WM_NULL = 0x0000;                // W:M_NULL 0x0 0
+        internal const int WM_NULL = 0x0000;                // WM_NULL 0x0 0
         internal const int WM_KEYDOWN = 0x0100;             // WM_KEYDOWN 0x100 256
         internal const int WM_ERASEBKGND = 0x0014;          // WM_ERASEBKGND 0x14 20
 

@@ -823,8 +823,7 @@ namespace torneTec.Common.PropertyConfiguration
 
       if ((changeState & PropertyItemChangeStates.Visible) != 0)
       {
-        // ShowProperty takes the lock, presumably because it can affect the row enumerators held
-        // in the map.
+        // ShowProperty takes the lock, because it can affect the row enumerators held in the map.
         lock (this.lockObject)
         {
           this.grid.ShowProperty(propEnum, propertyItem.Visible);

@@ -8,7 +8,7 @@ namespace torneTec.Common.PropertyConfiguration.Controls
         #region private memebers
         private bool keepAfterEdit;
         /// <summary>
-        /// Null by default; the doc comment says it is ignored for integer values.
+        /// Null by default; ignored for integer values.
         /// </summary>
         private string formatStr;
         #endregion
